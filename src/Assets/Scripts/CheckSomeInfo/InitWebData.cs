@@ -1,0 +1,72 @@
+ using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.Android;
+
+/// <summary>
+/// 游戏第一次启动时先加载此类, 2021.6.12
+/// </summary>
+public class InitWebData : MonoBehaviour
+{
+    public static List<string> permissionList = new List<string>();
+    int index;
+    int num;
+   
+    // Start is called before the first frame update
+    void Start()
+    {
+        Debug.Log("设备id" + Tool.GetAppDevice_id());
+        Init();
+    }
+
+    public void Init()
+    {
+        permissionList.Add("android.permission.READ_PHONE_STATE");
+        permissionList.Add(Permission.ExternalStorageRead);
+        permissionList.Add(Permission.ExternalStorageWrite);
+        permissionList.Add(Permission.FineLocation );
+        StartCheckPermission(0.02f);
+    }
+
+    public void StartCheckPermission(float time)
+    {
+        if (permissionList.Count > 0)
+        {
+            Get(permissionList[index], time);
+        }
+
+    }
+
+    void Get(string type, float time)
+    {
+        if (!Permission.HasUserAuthorizedPermission(type) && num < 20)
+        {
+            Permission.RequestUserPermission(type);
+            StartCoroutine(Check(type,time));
+            num++;
+        }
+        else
+        {
+            if (index < permissionList.Count - 1 && num<20)
+            {
+                index++;
+                num++;
+                Get(permissionList[index], time);
+
+            }
+            else
+            {
+                SceneManager.LoadScene(1);
+
+            }
+        }
+    }
+
+    IEnumerator Check(string type, float time)
+    {
+        yield return new WaitForSeconds(time);
+        Get(type, time);
+    }
+
+}

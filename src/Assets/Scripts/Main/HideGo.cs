@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class HideGo : MonoBehaviour
+{
+    public void hideGo() {
+        gameObject.SetActive(false);
+    }
+}

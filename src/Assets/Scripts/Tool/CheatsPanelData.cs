@@ -1,0 +1,5 @@
+public class CheatsPanelData : BaseUIData
+{
+    public bool IHave;
+    public bool isopenins=true;
+}

@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+using UnityEngine;
+[System.Serializable]
+[CreateAssetMenu(menuName = "GameConfigData/LevlesDataConfig")]
+public class LevlesDataConfig : ScriptableObject
+{
+    public List<GameObject> Levels;
+}
