@@ -42,6 +42,11 @@ public class GamePlayerDataModel
     public int intDayNum = 0;
     public int feeDayNum = 0;
     public int bannerDayNum = 0;
+    public int HbMode;//红包模式 2为小额模式
+    public int CountSign;//累计签到次数（7天一轮）
+    public bool SingIn;//今日是否已签到
+    public int PassCounts;//签到需通过的关卡数
+    public int SingInDays;//签到天数
     /// <summary>
     /// 获取当前角色
     /// </summary>
@@ -71,4 +76,42 @@ public class AwardMultiplicityNum
     public int Six = 5;
     public int Five = 20;
     public int Sum = 100;
+}
+/// <summary>
+/// 查找图（角色）数据
+/// </summary>
+[System.Serializable]
+public class RoleDataModel
+{
+    public int levelGrade = 1;//本图关卡等级
+    public WeaponDataModel EquipWeapon = new WeaponDataModel();//装备的武器
+    public AttributeDataModel speedAttribute = new AttributeDataModel();//速度属性
+    public int OfflineEarningsGrade = 1;//离线收益等级
+    /// <summary>
+    /// 当前角色的配置：武器图片按武器等级取 Resources/Weapon/等级
+    /// </summary>
+    public RoleConfig GetCurrRole
+    {
+        get
+        {
+            return new RoleConfig() { weaponPath = EquipWeapon.grade.ToString() };
+        }
+    }
+}
+[System.Serializable]
+public class WeaponDataModel
+{
+    public int grade = 1;//武器等级
+}
+[System.Serializable]
+public class AttributeDataModel
+{
+    public int level = 1;//属性等级
+}
+/// <summary>
+/// 角色配置
+/// </summary>
+public class RoleConfig
+{
+    public string weaponPath;//武器图片路径（Resources/Weapon/下）
 }

@@ -396,7 +396,7 @@ public class PlayCore : CoreBase
             Destroy(lrIns, 0.2f);
         }
 
-        UnityDalleNexSingle<DelayedUtility>.Get.DelayedFunc(() =>
+        UnityDoDesSingle<DelayedUtility>.Get.DelayedFunc(() =>
         {
             if (IsWin())
             {
@@ -631,7 +631,7 @@ public class PlayCore : CoreBase
     }
     void GUID(int index)
     {
-        if (UnityDalleNexSingle<GameDataManager>.Get.GameDataModel.LevelGrade == 1)
+        if (UnityDoDesSingle<GameDataManager>.Get.GameDataModel.LevelGrade == 1)
         {
             if (index == 0)
             {
@@ -682,7 +682,7 @@ public class PlayCore : CoreBase
        
         StartPlay();
 
-        Tooltip = UnityDalleNexSingle<UIManager>.Get.GetPanel<MenuPanel>().TpButton;
+        Tooltip = UnityDoDesSingle<UIManager>.Get.GetPanel<MenuPanel>().TpButton;
     Tooltip.onClick.AddListener(() =>
              {
                  if (GameManager.Ins.IsSettlement)
@@ -698,11 +698,11 @@ public class PlayCore : CoreBase
                      UnityEngine.PlayerPrefs.SetInt("提示次数", shu);
                      RefView();
 
-                     UnityDalleNexSingle<StatisticsManager>.Get.SendEvent(StatisticsConfig.EventId.PromptVideo);
+                     UnityDoDesSingle<StatisticsManager>.Get.SendEvent(StatisticsConfig.EventId.PromptVideo);
                  }
                  else
                  {
-                     UnityDalleNexSingle<AdManager>.Get.ShowRewardAd(() => { Hint(); }, false);
+                     UnityDoDesSingle<AdManager>.Get.ShowRewardAd(() => { Hint(); }, false);
                  }
              });
         RefView();
@@ -732,14 +732,14 @@ public class PlayCore : CoreBase
 
     public override void StartPlay()
     {
-        CreateLevel(UnityDalleNexSingle<LevelConfigs>.Get.GetLevel((UnityDalleNexSingle < GameDataManager >.Get.GameDataModel.LevelGrade)));
+        CreateLevel(UnityDoDesSingle<LevelConfigs>.Get.GetLevel((UnityDoDesSingle < GameDataManager >.Get.GameDataModel.LevelGrade)));
         GUID(0);
     }
 
     public override void NextLevel()
     {
         Levelid += 1;
-        CreateLevel(UnityDalleNexSingle<LevelConfigs>.Get.GetLevel(Levelid));
+        CreateLevel(UnityDoDesSingle<LevelConfigs>.Get.GetLevel(Levelid));
     }
 
 }

@@ -70,6 +70,12 @@ public class StatisticsConfig
         ClickTestTubeVideo,
         ClickJumpOverVideo,
         ClickMultipleGoldCoinsVideo,
-        ClickAccelerateVideo
+        ClickAccelerateVideo,
+
+        [Remark(" 提现页面")]
+        WithdrawalPage,
+
+        [Remark(" 提现页面兑换金币激励视频")]
+        WithdrawalsCoinVideo
     }
 }

@@ -11,7 +11,7 @@ using UnityEngine.UI;
 public class WEBTimeManagerScript : MonoBehaviour
 {
     //获得服务器时间地址。从搜索引擎返回头文件中获得
-    private string url1 = "https://www.baidu.com";
+    private string url1 = HttpPostListConfig.SysTime;
     private float timerCD = 1;
     private float time;
     private int tempCount;

@@ -1,4 +1,3 @@
-using QuateDor.ClassFantasy;
 using System;
 using System.Collections.Generic;
 using System.Collections;
@@ -613,6 +612,27 @@ public class GameManager : MonoBehaviour {
             return list;
         }
     }
+
+    /// <summary>
+    /// 今日签到奖励（按累计签到次数在7天奖励里取）
+    /// </summary>
+    public static int SignInCount
+    {
+        get { return SingInAward[UnityDoDesSingle<GameDataManager>.Get.GameDataModel.CountSign % SingInAward.Count]; }
+    }
+
+    /// <summary>
+    /// 签到暴击奖励（连签7天的奖励）
+    /// </summary>
+    public static int SignInCriticalHit
+    {
+        get { return SingInAward[SingInAward.Count - 1]; }
+    }
+
+    /// <summary>
+    /// 微信绑定记录的键后缀（按应用区分）
+    /// </summary>
+    public static string WXOpenNowBind = WXID;
 
     /// <summary>
     /// 在线奖励

@@ -1,4 +1,3 @@
-using GameEnums;
 using LitJson;
 using System.Collections;
 using System.Collections.Generic;
@@ -6,10 +5,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using UObject = UnityEngine.Object;
 using System;
-using UnityDo;
-using UnityDo.Statistics;
 
-public class WithdrawPanel : BaseUI
+public partial class WithdrawPanel : BaseUI
 {
     public static List<WithdrawWayConfig> withdrawWayConfigs = new List<WithdrawWayConfig>
     {
@@ -51,7 +48,6 @@ public class WithdrawPanel : BaseUI
 
     public Button extract;
     public Button play;
-    public Button back;
     public Button record;
 
     private Transform extractParant;
@@ -66,14 +62,9 @@ public class WithdrawPanel : BaseUI
 
     public GameObject signGo;
     public GameObject signPanel;
-    public override string UIPrefabName => string.Empty;
-
-    public override string UIDescribe => string.Empty;
-
     private bool isOneClick = true;
-    public override void Init()
+    private void InitWithdrawWay()
     {
-        base.Init();
         isOneClick = true;
         play.onClick.AddListener(() =>
         {
@@ -333,6 +324,7 @@ public class WithdrawPanel : BaseUI
                                         UnityDoDesSingle<GameDataManager>.Get.GameDataModel.IsOldUser = true;
 
                                         UnityDoDesSingle<GameDataManager>.Get.GameDataModel.WithdrawNum++;
+                                        wayConfig.withdrawNum++;
                                         JsonTool.Save(UnityDoDesSingle<GameDataManager>.Get.GameDataModel);
                                         UnityDoDesSingle<HttpTool>.Get.UploadingGameData();
                                         UnityDoDesSingle<HttpTool>.Get.GetWxIsWithdrawal(false);

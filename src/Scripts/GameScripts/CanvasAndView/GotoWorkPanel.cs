@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using ELNELOR_SmallPush.GameScripts.Tool;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
@@ -61,6 +60,8 @@ public class GoWorkPanle : BaseUI
             UnityDoDesSingle<UIManager>.Get.HideUI<GoWorkPanle>();
         });
         Refresh();
+        //打工倒计时和首页红点要在页面关掉后继续走，挂在 GameManager 上跑
+        GameManager.Ins.StartCoroutine(UpdateGame());
     }
 
     GoWorkModel GoWorkModel
@@ -84,7 +85,7 @@ public class GoWorkPanle : BaseUI
                     if (!isget)
                     {
                         var currtime = DateTime.Now;
-                        WWW www = new WWW("http://quan.suning.com/getSysTime.do");
+                        WWW www = new WWW(HttpPostListConfig.SysTime);
 
                         while (!www.isDone)
                         {
@@ -93,7 +94,7 @@ public class GoWorkPanle : BaseUI
 
                         if (www.text.Length > 200)
                         {
-                            WWW baiduwww = new WWW("https://www.baidu.com");
+                            WWW baiduwww = new WWW(HttpPostListConfig.SysTime);
                             yield return baiduwww;
 
                             if (baiduwww.isDone && string.IsNullOrEmpty(baiduwww.error))

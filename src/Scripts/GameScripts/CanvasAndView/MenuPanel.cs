@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using UnityEngine.Events;
-using Wind.Advertisements.Android.Managed;
 /// <summary>
 /// 下方菜单栏
 /// </summary>

@@ -5,6 +5,9 @@ using DG.Tweening;
 public class SinginCanvas : BaseUI
 {
     public Text SignIn_text, shengming_text, shizhong_text, tishi_text;
+    //背景关闭按钮、七天奖励解锁提示
+    public Button bgBtn;
+    public Text qd;
     GameDataManager GameDateManage
     {
         get
@@ -97,14 +100,14 @@ public class SinginCanvas : BaseUI
             Tooltip.ShowTooltip("每次关卡只可以领取一次哦");
             return;
         }
-        UnityDoDesSingle<StatisticsManager>.Get.SetEventId(StatisticsConfig.EventId.SignInVideo);
-        AdManager.Instance.ShowRewardAd(delegate
+        UnityDoDesSingle<StatisticsManager>.Get.SetEventId(StatisticsConfig.EventId.DailyCheckinVideo);
+        UnityDoDesSingle<AdManager>.Get.ShowRewardAd(delegate
         {
             gameData.LevelState = true;
             gameData.GameDataModel.SingInDays++;
             gameData.GameDataModel.CountSign++;
-            SqlSaveManager.SaveGlodStatistics(gameData.GameDataModel.Coin, MoneyStatistics.singin, MoneyStatistics.singinin);
-            UnityDoDesSingle<UIManager>.Get.OpenUI<AwardPanel>(new AwardPanelData() { coin = GameManager.SignInCount, getEnmu = GetEnmu.Direct });
+            SqlSaveManager.SaveGlodStatistics(gameData.GameDataModel.gold, MoneyStatistics.singin, MoneyStatistics.singinin);
+            UnityDoDesSingle<UIManager>.Get.OpenUI<AwardPanel>(new AwardPanelData() { Gold = GameManager.SignInCount, getEnmu = GetEnmu.Direct });
             close_UIPanel();
         });
     }

@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using ELNELOR_SmallPush.GameScripts.Tool;
-using SmartLocalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -11,7 +9,7 @@ public class WithdrawPanelData : BaseUIData
 {
     public bool isOne;
 }
-public class WithdrawPanel : BaseUI
+public partial class WithdrawPanel : BaseUI
 {
     public Button WITHDRAWALS, back;
     public Text nickName_text, Prompt_text, tooltip_text, lingqu_text, myNickName_text, myPassword_text;
@@ -65,6 +63,7 @@ public class WithdrawPanel : BaseUI
     {
         Debug.Log("提现界面");
         base.Init();
+        InitWithdrawWay();
         UnityDoDesSingle<StatisticsManager>.Get.SetEventId(StatisticsConfig.EventId.WithdrawalPage);
         back.onClick.AddListener(delegate
         {
@@ -105,7 +104,7 @@ public class WithdrawPanel : BaseUI
         hongbao_but.OnClickFunc = Func;
         macBut.onClick.AddListener(delegate
         {
-            DelayedUtility.DelayedFunc(delegate
+            UnityDoDesSingle<DelayedUtility>.Get.DelayedFunc(delegate
             {
                
                 Refresh();
@@ -118,7 +117,7 @@ public class WithdrawPanel : BaseUI
     }
     IEnumerator _refresh()
     {
-        UIManager.Instance.ShowTipPanel("输入的自无误");
+        UnityDoDesSingle<UIManager>.Get.ShowTipPanel("输入的自无误");
         yield return new WaitForSeconds(1);
         Refresh();
     }

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using GameProtocol;
 using UnityEngine;
 using UnityEngine.UI;
 

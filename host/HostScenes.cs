@@ -1,0 +1,38 @@
+// The start: does Unity's part for the game's three scenes (scenes are not written as files:
+// each is built here, every object a blank placeholder carrying the scene's script).
+using System;
+using UnityEngine;
+using UnityEngine.StandIn;
+
+public static class HostScenes
+{
+    /// <summary> Registers scene 0 (start), 1 (lOAD) and 2 (main) with the stand-in engine. </summary>
+    public static void Register(bool playCore = false, bool permissionMgr = false)
+    {
+        Player.RegisterScene(0, "start", () =>
+        {
+            Placeholder.Create(permissionMgr ? "AndroidPermissionMgr" : "InitWebData", permissionMgr ? typeof(AndroidPermissionMgr) : typeof(InitWebData));
+        });
+        Player.RegisterScene(1, "lOAD", () =>
+        {
+            Placeholder.Create("AsyncLoadScene", typeof(AsyncLoadScene));
+            Placeholder.Create("WEBTimeManager", typeof(WEBTimeManagerScript));
+        });
+        Player.RegisterScene(2, "main", () =>
+        {
+            Placeholder.Create("GameManager", typeof(GameManager));
+            // the core sits under a parent that holds its effects (texiao) and the win toggles
+            GameObject game = Placeholder.Create("Game");
+            GameObject core = game.transform.Find("Core").gameObject;
+            core.AddComponent(playCore ? typeof(PlayCore) : typeof(FindDifferentCoreCtr));
+        });
+    }
+
+    /// <summary> A fresh world with the scenes registered, started at scene 0. </summary>
+    public static void Start(string dataPath, bool playCore = false, bool permissionMgr = false)
+    {
+        Player.Reset(dataPath);
+        Register(playCore, permissionMgr);
+        UnityEngine.SceneManagement.SceneManager.LoadScene(0);
+    }
+}

@@ -1,0 +1,118 @@
+using System;
+using System.Collections;
+using System.Globalization;
+using UnityEngine;
+
+/// <summary>
+/// 离线计时：记下离开游戏的时间，下次进入时按服务器时间算出离线了多久
+/// </summary>
+public class OffLineTimer : MonoBehaviour
+{
+    private const string OffLineTimeKey = "OffLineTime";
+
+    /// <summary>
+    /// 服务器时间接口返回的数据
+    /// </summary>
+    [Serializable]
+    public class WebTime
+    {
+        public string sysTime2;
+    }
+
+    /// <summary>
+    /// 取离线时长：上次离开到现在（服务器时间）；没有离开记录时为 0
+    /// </summary>
+    public void Up(Action<TimeSpan> action)
+    {
+        StartCoroutine(GetCurrtime(delegate (DateTime now)
+        {
+            TimeSpan offTime = TimeSpan.Zero;
+            if (PlayerPrefs.HasKey(OffLineTimeKey))
+            {
+                offTime = now.Subtract(Convert.ToDateTime(PlayerPrefs.GetString(OffLineTimeKey)));
+            }
+            action?.Invoke(offTime);
+        }));
+    }
+
+    /// <summary>
+    /// 记下离开（下线）的时间
+    /// </summary>
+    public void Off()
+    {
+        PlayerPrefs.SetString(OffLineTimeKey, DateTime.Now.ToString());
+    }
+
+    private void OnApplicationPause(bool pause)
+    {
+        if (pause)
+        {
+            Off();
+        }
+    }
+
+    private void OnApplicationQuit()
+    {
+        Off();
+    }
+
+    /// <summary>
+    /// 取服务器当前时间（用 StartCoroutine 启动），取不到时用本机时间
+    /// </summary>
+    public IEnumerator GetCurrtime(Action<DateTime> action)
+    {
+        DateTime currtime = DateTime.Now;
+        WWW www = new WWW(HttpPostListConfig.SysTime);
+        yield return www;
+        if (string.IsNullOrEmpty(www.error))
+        {
+            try
+            {
+                currtime = Convert.ToDateTime(JsonUtility.FromJson<WebTime>(www.text).sysTime2);
+            }
+            catch (Exception e)
+            {
+                Debug.Log("服务器时间解析失败 " + e.Message);
+            }
+        }
+        else
+        {
+            Debug.Log("获取服务器时间失败 " + www.error);
+        }
+        action?.Invoke(currtime);
+    }
+
+    /// <summary>
+    /// 响应头里的 GMT 时间转本地时间，转换失败返回 DateTime.MinValue
+    /// </summary>
+    public static DateTime GMT2Local(string gmt)
+    {
+        DateTime dt = DateTime.MinValue;
+        try
+        {
+            string pattern = "";
+            if (gmt.IndexOf("+0") != -1)
+            {
+                gmt = gmt.Replace("GMT", "");
+                pattern = "ddd, dd MMM yyyy HH':'mm':'ss zzz";
+            }
+            if (gmt.ToUpper().IndexOf("GMT") != -1)
+            {
+                pattern = "ddd, dd MMM yyyy HH':'mm':'ss 'GMT'";
+            }
+            if (pattern != "")
+            {
+                dt = DateTime.ParseExact(gmt, pattern, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal);
+                dt = dt.ToLocalTime();
+            }
+            else
+            {
+                dt = Convert.ToDateTime(gmt);
+            }
+        }
+        catch
+        {
+        }
+        return dt;
+    }
+}
