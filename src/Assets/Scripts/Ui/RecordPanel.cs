@@ -74,7 +74,7 @@ public class RecordPanel : BaseUI
         {
             GameObject go = Instantiate(item, content);
             go.SetActive(true);
-            go.transform.Find("fee").GetComponent<Text>().text = $"{query.fee * 0.01f}元";
+            go.transform.Find("fee").GetComponent<Text>().text = $"{query.fee / 100f}元";
             go.transform.Find("time").GetComponent<Text>().text = query.time_fmt;
             items.Add(go);
         }

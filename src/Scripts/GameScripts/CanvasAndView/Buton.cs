@@ -26,7 +26,7 @@ public class Buton : MonoBehaviour
     /// </summary>
     public void Refresh()
     {
-        float money = DatCount.huaFeiEnmu == HuaFeiEnmu.hebao ? WithdrawWay.NewWithdrawWayConfigs.Find(c => c.id == DatCount.ConfigId).canWithdrawWayMoney * 0.01f : DatCount.Value * 0.3f;
+        float money = DatCount.huaFeiEnmu == HuaFeiEnmu.hebao ? WithdrawWay.NewWithdrawWayConfigs.Find(c => c.id == DatCount.ConfigId).canWithdrawWayMoney / 100f : DatCount.Value * 3 / 10f;
         GetComponentInChildren<Text>().text = $"{money}元";
     }
 }
