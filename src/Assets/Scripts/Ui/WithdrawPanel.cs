@@ -158,7 +158,7 @@ public partial class WithdrawPanel : BaseUI
 
     private void RefsignGoText()
     {
-        signGo.GetComponentInChildren<Text>().text = ContinuousSignIn.GetDes();
+        signGo.GetComponentInChildren<Text>(true).text = ContinuousSignIn.GetDes();
     }
 
     public override void Open(BaseUIData data = null)
@@ -243,7 +243,7 @@ public partial class WithdrawPanel : BaseUI
                             
                         else
                         {
-                            Tooltip.ShowTooltip($"提现{num}次{WithdrawWay.NewWithdrawWayConfigs[index - 1].canWithdrawWayMoney * 0.01f}元后可解锁本金额");
+                            Tooltip.ShowTooltip($"提现{num}次{WithdrawWay.NewWithdrawWayConfigs[index - 1].canWithdrawWayMoney * 0.01}元后可解锁本金额");
                             butTicket_text.text = "";
                             if (uptoggle != null)
                             {
