@@ -208,6 +208,7 @@ public class WEBTimeManagerScript : MonoBehaviour
         {
             CurrentOnLineTime = 0;
             LastUpLineTimerOnLine = 0;
+            startTimer_BeiJing = CurrentTime;
             OnLineTimeManagerScript.OnLineGetAwardCount = 0;
             LastOnLineTime = CurrentTime;
             UnityDoDesSingle<GameDataManager>.Get.EveryDataInitialization();

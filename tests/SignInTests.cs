@@ -1,0 +1,194 @@
+using System;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Xunit;
+
+public class SignInTests : GameTest
+{
+    // the server's clock at noon today, so that minutes added never cross midnight
+    void Noon() => Server.ClockOffset = DateTime.Today.AddHours(12) - DateTime.Now;
+
+    void Start()
+    {
+        Noon();
+        Player.Seed(9);
+        StartGame();
+        Tap(Panel<WXLoginPlane>().login_but);
+        Assert.True(Player.RunUntil(() => Player.PendingRequests == 0, 10));
+        Player.Advance(2);
+        Assert.NotNull(WEBTimeManagerScript.CurrentTime);
+    }
+
+    // moves the server's clock and waits for WEBTimeManagerScript's next reading of it
+    void Move(TimeSpan by)
+    {
+        Server.ClockOffset += by;
+        string t = WEBTimeManagerScript.CurrentTime;
+        Assert.True(Player.RunUntil(() => WEBTimeManagerScript.CurrentTime != t && Player.PendingRequests == 0, 5));
+    }
+
+    static void Tap(Button b) => Assert.True(Player.Click(b.gameObject));
+
+    static AwardPanel Award() => Panel<AwardPanel>();
+
+    // AwardPanel refuses taps for KuaishouDel seconds when the feed ad on it is 快手's
+    static void TapAward(Button b)
+    {
+        Player.Advance(ATSDKManager.KuaishouDel + 0.2f);
+        Tap(b);
+    }
+
+    // takes the "Common" award without the ad, then closes the confirm panel: returns what was paid
+    static int TakeCommon()
+    {
+        int hb = Data.HbMoney;
+        TapAward(Award().minGetAward);
+        TapAward(Award().getAward);
+        Player.RunFrames(2);
+        return Data.HbMoney - hb;
+    }
+
+    SinginCanvas OpenSignIn()
+    {
+        Tap(Panel<HomeMainPlane>().signBut);
+        return Panel<SinginCanvas>();
+    }
+
+    [Fact]
+    public void SignInThroughAdOnceALevel()
+    {
+        Start();
+        var s = OpenSignIn();
+        Assert.Equal("累计签到7天可解锁奖励", s.qd.text);
+        for (int level = 0; level < 2; level++)
+        {
+            string shown = s.SignIn_text.text;
+            int gold = Data.GameDataModel.gold;
+            Tap(s.firstTimeSignIn_button);
+            Assert.True(Player.RunUntil(() => Award() != null && Award().gameObject.activeSelf, 5));
+            Assert.Equal(shown, "共" + Award().awardNum_text.text);
+            Assert.Equal(gold + GameManager.SingInAward[level], Data.GameDataModel.gold);
+            Assert.Equal(level + 1, Data.GameDataModel.CountSign);
+            Assert.Equal(level + 1, Data.GameDataModel.SingInDays);
+            Assert.False(s.gameObject.activeSelf);
+            TapAward(Award().getAward);
+
+            s = OpenSignIn();
+            Tap(s.firstTimeSignIn_button);
+            Player.Advance(1);
+            Assert.Equal("每次关卡只可以领取一次哦", Tooltip.Last);
+            Assert.Equal(level + 1, Data.GameDataModel.CountSign);
+            Data.AddLevelGrade(1);
+            Tap(s.bgBtn);
+            s = OpenSignIn();
+        }
+        Assert.Empty(Player.Exceptions);
+    }
+
+    // the old sign-in prefab the grid scripts look for: SinginCanvas(Clone)/SinginBGImage/GetSingINAwardBUT
+    static (Button but, Transform grid, GameObject mark, Button close) Grid()
+    {
+        GameObject root = Placeholder.Create("SinginCanvas(Clone)");
+        Transform bg = root.transform.Find("SinginBGImage");
+        var grid = bg.Find("Grid").gameObject.AddComponent<CreatSingInScript>();
+        var but = bg.Find("GetSingINAwardBUT").gameObject.AddComponent<Button>();
+        but.gameObject.AddComponent<SingInbutScript>().creatSingInScript = grid;
+        var mark = root.AddComponent<SinginTanhaoShwo>().tanhao;
+        var close = root.transform.Find("Close").gameObject.AddComponent<Button>();
+        close.gameObject.AddComponent<CloseSInginPackaheScript>();
+        Player.RunFrames(2);
+        return (but, grid.transform, mark, close);
+    }
+
+    [Fact]
+    public void GridClaimsOnceADay()
+    {
+        Start();
+        var g = Grid();
+        Assert.Equal(7, g.grid.GetComponentsInChildren<SIngIDSetScript>().Length);
+        Assert.True(g.mark.activeSelf);
+        Tap(g.but);
+        Assert.Equal(GameManager.SingInAward[0], TakeCommon());
+        Assert.Equal(1, SingManagerScript.SingInNumber);
+        Assert.False(g.mark.activeSelf);
+        Assert.False(Player.Click(g.but.gameObject));
+        var day1 = Array.Find(g.grid.GetComponentsInChildren<SIngIDSetScript>(), d => d.ID == 1);
+        Assert.Equal("第一天", day1.showDayNum.text);
+        Assert.True(day1.transform.Find("RedBackground/AccomplishSinginImage").gameObject.activeSelf);
+
+        Tap(g.close);
+        Player.RunFrames(1);
+        g = Grid();
+        Assert.False(Player.Click(g.but.gameObject));
+        Tap(g.close);
+
+        Move(TimeSpan.FromDays(1));
+        g = Grid();
+        Assert.True(g.mark.activeSelf);
+        Tap(g.but);
+        Assert.Equal(GameManager.SingInAward[1], TakeCommon());
+        Assert.Equal(2, SingManagerScript.SingInNumber);
+        Assert.Empty(Player.Exceptions);
+    }
+
+    [Fact]
+    public void OnlineSecondsAddUpAndResetNextDay()
+    {
+        Start();
+        Assert.InRange(WEBTimeManagerScript.CurrentOnLineTime, 0, 5);
+        Move(TimeSpan.FromSeconds(100));
+        Assert.InRange(WEBTimeManagerScript.CurrentOnLineTime, 100, 105);
+        Move(TimeSpan.FromSeconds(50));
+        Assert.InRange(WEBTimeManagerScript.CurrentOnLineTime, 150, 155);
+
+        Data.GameDataModel.PassLevelNum = 3;
+        OnLineTimeManagerScript.OnLineGetAwardCount = 1;
+        Move(TimeSpan.FromDays(1));
+        Assert.InRange(WEBTimeManagerScript.CurrentOnLineTime, 0, 5);
+        Assert.Equal(0, OnLineTimeManagerScript.OnLineGetAwardCount);
+        Assert.Equal(0, Data.GameDataModel.PassLevelNum);
+        Move(TimeSpan.FromSeconds(30));
+        Assert.InRange(WEBTimeManagerScript.CurrentOnLineTime, 30, 35);
+        Move(TimeSpan.FromSeconds(1800));
+        int max = WEBTimeManagerScript.CurrentOnLineTime;
+        Assert.True(max > 1800);
+        Move(TimeSpan.FromSeconds(60));
+        Assert.Equal(max, WEBTimeManagerScript.CurrentOnLineTime);
+        Assert.Empty(Player.Exceptions);
+    }
+
+    [Fact]
+    public void OnlineSecondsCarryOverARestart()
+    {
+        Start();
+        Move(TimeSpan.FromSeconds(100));
+        StartGame();
+        Move(TimeSpan.FromSeconds(50));
+        Assert.InRange(WEBTimeManagerScript.CurrentOnLineTime, 150, 158);
+        Assert.Empty(Player.Exceptions);
+    }
+
+    [Fact]
+    public void FirstOnlineRewardAt120PaidOnce()
+    {
+        Start();
+        GameObject root = Placeholder.Create("OnLine");
+        var but = root.transform.Find("GetAwardOnLineBUT").gameObject.AddComponent<Button>();
+        var list = root.transform.Find("List").gameObject.AddComponent<OnLineGetButScript>();
+        Player.RunFrames(2);
+        Assert.Equal(4, list.transform.childCount);
+        Assert.False(Player.Click(but.gameObject));
+
+        Move(TimeSpan.FromSeconds(115));
+        Player.RunFrames(1);
+        Assert.False(Player.Click(but.gameObject));
+        Move(TimeSpan.FromSeconds(6));
+        Player.RunFrames(1);
+        Tap(but);
+        Assert.Equal(GameManager.OnlineRewards[0], TakeCommon());
+        Assert.Equal(1, OnLineTimeManagerScript.OnLineGetAwardCount);
+        Assert.False(Player.Click(but.gameObject));
+        Assert.Empty(Player.Exceptions);
+    }
+}
