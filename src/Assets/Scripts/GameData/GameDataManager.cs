@@ -228,12 +228,13 @@ public class GameDataManager : UnityDoDesSingle<GameDataManager>
     }
 
     /// <summary>
-    /// 每日重置后刷新主界面：数据推给界面，重新接取每日任务
+    /// 每日重置后刷新主界面：数据推给界面，重新接取每日任务，任务列表换成今天的任务
     /// </summary>
     public void InitView()
     {
         Init();
         GameManager.Ins.AppTask(false);
+        UnityDoDesSingle<TaskManager>.Get.RefreshAllTask();
     }
 
     /// <summary>
