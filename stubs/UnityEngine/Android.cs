@@ -34,6 +34,7 @@ namespace UnityEngine
                     try { m.Invoke(proxy, m.GetParameters().Select(p => p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null).ToArray()); }
                     catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
                 }
+            if (returns != null && StandIn.Player.AndroidAnswers.TryGetValue(className + "." + member, out object answer)) return answer;
             if (returns == null || returns == typeof(string)) return null;
             if (typeof(AndroidJavaObject).IsAssignableFrom(returns)) return new AndroidJavaObject(className + "." + member, true);
             return returns.IsValueType ? Activator.CreateInstance(returns) : null;

@@ -25,6 +25,8 @@ namespace UnityEngine.StandIn
         public static string Version { get => Application.version; set => Application.version = value; }
         public static NetworkReachability InternetReachability { get => Application.internetReachability; set => Application.internetReachability = value; }
         public static string ActiveSceneName => Scenes.activeName;
+        // What the device answers to an Android call "class.member" instead of the default (e.g. a setting the user made there).
+        public static readonly Dictionary<string, object> AndroidAnswers = new Dictionary<string, object>();
         // Web requests out, or answered but not yet handed to the game (that happens at the start of the next frame).
         public static int PendingRequests => Http.pending + World.mainThread.Count;
 
@@ -35,6 +37,7 @@ namespace UnityEngine.StandIn
             Scenes.Clear();
             Resources.Clear();
             Android.Permission.granted.Clear();
+            AndroidAnswers.Clear();
             Time.Reset();
             Http.generation++;
             Logs.Clear();
