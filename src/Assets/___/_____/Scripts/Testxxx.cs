@@ -58,6 +58,7 @@ using UnityEngine.UI; public class differentBut : MonoBehaviour
 
     public void Correct()
     {
+        istrue = true; //孪生的另一半也算已找到，再点不重复计数
         GetComponent<Image>().color = new Color(255, 255, 255, 255);
         GetComponent<Image>().sprite = xuanzhong;
     }
