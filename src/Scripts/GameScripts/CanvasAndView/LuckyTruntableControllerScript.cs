@@ -128,11 +128,11 @@ public class LuckyTruntableControllerScript : MonoBehaviour
             yield return null;
         }
         isRunning = false;
-        UnityDoDesSingle<TaskManager>.Get.RefreshTask(new TaskArgs { sign = "turntable", amount = 1 });
         UnityDoDesSingle<UIManager>.Get.OpenUI<AwardPanel>(new AwardPanelData()
         {
             hbMoney = awards[index],
             getEnmu = GetEnmu.Common
         });
+        UnityDoDesSingle<TaskManager>.Get.RefreshTask(new TaskArgs { sign = "turntable", amount = 1 });
     }
 }
