@@ -18,25 +18,11 @@ public class IDOnLineAwardScript : MonoBehaviour
     public GameObject accomplish;
 
     /// <summary>
-    /// 领取这一档需要的在线时长（秒）
+    /// 领取这一档需要的在线时长（秒），和签到界面的“!”用同一张表
     /// </summary>
     public int OnlineTimeLenght
     {
-        get
-        {
-            switch (ID)
-            {
-                case 1:
-                    return 120;
-                case 2:
-                    return 600;
-                case 3:
-                    return 1200;
-                case 4:
-                    return 1800;
-            }
-            return 0;
-        }
+        get { return SinginTanhaoShwo.IDoRTime(ID); }
     }
 
     void Start()

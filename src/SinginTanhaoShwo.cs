@@ -42,7 +42,7 @@ public class SinginTanhaoShwo : MonoBehaviour
             }
         }
     }
-    public int IDoRTime(int id)
+    public static int IDoRTime(int id)
     {
         switch (id)
         {

@@ -135,7 +135,7 @@ public class WEBTimeManagerScript : MonoBehaviour
     /// 获取时间戳格式的日期 (根据东八区转)
     /// </summary>
     /// <returns></returns>
-    public DateTime GMT2Local(string gmt)
+    public static DateTime GMT2Local(string gmt)
     {
         DateTime dt = DateTime.MinValue;
         try

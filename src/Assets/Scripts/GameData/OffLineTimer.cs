@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -80,39 +79,5 @@ public class OffLineTimer : MonoBehaviour
             Debug.Log("获取服务器时间失败 " + www.error);
         }
         action?.Invoke(currtime);
-    }
-
-    /// <summary>
-    /// 响应头里的 GMT 时间转本地时间，转换失败返回 DateTime.MinValue
-    /// </summary>
-    public static DateTime GMT2Local(string gmt)
-    {
-        DateTime dt = DateTime.MinValue;
-        try
-        {
-            string pattern = "";
-            if (gmt.IndexOf("+0") != -1)
-            {
-                gmt = gmt.Replace("GMT", "");
-                pattern = "ddd, dd MMM yyyy HH':'mm':'ss zzz";
-            }
-            if (gmt.ToUpper().IndexOf("GMT") != -1)
-            {
-                pattern = "ddd, dd MMM yyyy HH':'mm':'ss 'GMT'";
-            }
-            if (pattern != "")
-            {
-                dt = DateTime.ParseExact(gmt, pattern, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal);
-                dt = dt.ToLocalTime();
-            }
-            else
-            {
-                dt = Convert.ToDateTime(gmt);
-            }
-        }
-        catch
-        {
-        }
-        return dt;
     }
 }

@@ -113,7 +113,7 @@ public class GoWorkPanle : BaseUI
                                 }
                                 else
                                 {
-                                    currtime = OffLineTimer.GMT2Local(temp);
+                                    currtime = WEBTimeManagerScript.GMT2Local(temp);
                                 }
                             }
                         }
