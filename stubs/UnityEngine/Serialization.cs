@@ -35,6 +35,7 @@ namespace UnityEngine
         {
             ContractResolver = new FieldsOnly(),
             ReferenceLoopHandling = ReferenceLoopHandling.Ignore,
+            ObjectCreationHandling = ObjectCreationHandling.Replace,   // a field's initial list is replaced, not appended to
         };
 
         public static string ToJson(object obj) => ToJson(obj, false);

@@ -1,24 +1,12 @@
-using System;
-using System.Collections.Generic;
 using System.IO;
-using System.Linq;
-using System.Reflection;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Serialization;
+using UnityEngine;
 
 /// <summary>
 /// 数据存档：每个模型存成存档目录下的一个 json 文件（默认文件名为类型名），
-/// 和 Unity 的序列化一样只存字段，不存属性和 [NonSerialized] 字段
+/// 用 Unity 的 JsonUtility 序列化：只存字段，不存属性和 [NonSerialized] 字段
 /// </summary>
 public static class JsonTool
 {
-    private static readonly JsonSerializerSettings settings = new JsonSerializerSettings
-    {
-        ContractResolver = new FieldsResolver(),
-        //读档时替换掉字段初值里的列表，而不是往里追加
-        ObjectCreationHandling = ObjectCreationHandling.Replace,
-    };
-
     private static string GetPath<T>(string fileName)
     {
         return Path.Combine(FileTool.PersistentDataPathFolder, (fileName ?? typeof(T).Name) + ".json");
@@ -31,7 +19,7 @@ public static class JsonTool
     {
         string path = GetPath<T>(fileName);
         Directory.CreateDirectory(Path.GetDirectoryName(path));
-        File.WriteAllText(path, JsonConvert.SerializeObject(data, settings));
+        File.WriteAllText(path, JsonUtility.ToJson(data));
     }
 
     /// <summary>
@@ -44,14 +32,6 @@ public static class JsonTool
         {
             return new T();
         }
-        return JsonConvert.DeserializeObject<T>(FileTool.ReadDatas(path), settings);
-    }
-
-    private class FieldsResolver : DefaultContractResolver
-    {
-        protected override List<MemberInfo> GetSerializableMembers(Type objectType)
-        {
-            return base.GetSerializableMembers(objectType).Where(m => m is FieldInfo).ToList();
-        }
+        return JsonUtility.FromJson<T>(FileTool.ReadDatas(path));
     }
 }
