@@ -76,15 +76,7 @@ public class DownLoadTaskTool : UnityDoDesSingle<DownLoadTaskTool>
             Tooltip.ShowTooltip("暂无下载任务，请稍后再试");
             return;
         }
-        UnityDoDesSingle<StatisticsManager>.Get.SendEvent(StatisticsConfig.EventId.StartDownLoadTaskNum);
-        if (StartTaskPlatform == 0)
-        {
-            UnityDoDesSingle<StatisticsManager>.Get.SendEvent(StatisticsConfig.EventId.StartDownLoadCSJTaskNum);
-        }
-        else if (StartTaskPlatform == 1)
-        {
-            UnityDoDesSingle<StatisticsManager>.Get.SendEvent(StatisticsConfig.EventId.StartDownLoadYLBTaskNum);
-        }
+        SendEvents(StatisticsConfig.EventId.StartDownLoadTaskNum, StatisticsConfig.EventId.StartDownLoadCSJTaskNum, StatisticsConfig.EventId.StartDownLoadYLBTaskNum);
     }
 
     /// <summary>
@@ -93,14 +85,22 @@ public class DownLoadTaskTool : UnityDoDesSingle<DownLoadTaskTool>
     private void Accomplish()
     {
         IsAccomplish = true;
-        UnityDoDesSingle<StatisticsManager>.Get.SendEvent(StatisticsConfig.EventId.DownLoadTaskNum);
+        SendEvents(StatisticsConfig.EventId.DownLoadTaskNum, StatisticsConfig.EventId.DownLoadCSJTaskNum, StatisticsConfig.EventId.DownLoadYLBTaskNum);
+    }
+
+    /// <summary>
+    /// 下载任务的统计：总数一次，再按平台（0 穿山甲，1 优量宝）各一次
+    /// </summary>
+    private void SendEvents(StatisticsConfig.EventId all, StatisticsConfig.EventId csj, StatisticsConfig.EventId ylb)
+    {
+        UnityDoDesSingle<StatisticsManager>.Get.SendEvent(all);
         if (StartTaskPlatform == 0)
         {
-            UnityDoDesSingle<StatisticsManager>.Get.SendEvent(StatisticsConfig.EventId.DownLoadCSJTaskNum);
+            UnityDoDesSingle<StatisticsManager>.Get.SendEvent(csj);
         }
         else if (StartTaskPlatform == 1)
         {
-            UnityDoDesSingle<StatisticsManager>.Get.SendEvent(StatisticsConfig.EventId.DownLoadYLBTaskNum);
+            UnityDoDesSingle<StatisticsManager>.Get.SendEvent(ylb);
         }
     }
 
