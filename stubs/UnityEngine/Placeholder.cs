@@ -126,7 +126,5 @@ namespace UnityEngine.StandIn
     {
         // A placeholder scene object, active, at the root, carrying the given components (their unset fields filled).
         public static GameObject Create(string name, params Type[] components) => Placeholders.Create(name, components);
-
-        public static bool IsPlaceholder(GameObject go) => go != null && go.isPlaceholder;
     }
 }

@@ -16,14 +16,6 @@ namespace UnityEngine.StandIn
         public static readonly List<Exception> Exceptions = new List<Exception>();
         public static Action<LogType, string> LogMessage { get; set; }
 
-        public static string PersistentDataPath
-        {
-            get => Application.persistentDataPath;
-            set { Application.dataPath = value; PlayerPrefs.Reload(); }
-        }
-
-        public static string Version { get => Application.version; set => Application.version = value; }
-        public static NetworkReachability InternetReachability { get => Application.internetReachability; set => Application.internetReachability = value; }
         public static string ActiveSceneName => Scenes.activeName;
         // What the device answers to an Android call "class.member" instead of the default (e.g. a setting the user made there).
         public static readonly Dictionary<string, object> AndroidAnswers = new Dictionary<string, object>();
