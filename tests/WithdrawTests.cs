@@ -139,6 +139,7 @@ public class WithdrawTests : GameTest
     public void BackThenOpenAgain()
     {
         var p = Open(3000);
+        int signHandlers = ContinuousSignIn.SignEvent.GetInvocationList().Length;
         Assert.True(Player.Click(p.back.gameObject));
         Player.Advance(1);
         Assert.True(p == null);
@@ -146,9 +147,26 @@ public class WithdrawTests : GameTest
         Assert.True(Player.Click(Panel<HomeMainPlane>().Withdrawbut.gameObject));
         p = Panel<WithdrawPanel>();
         Assert.Equal("0.3", p.Hb_text.text);
+        Pick(p, 0);
         Run(p.extract.gameObject);
         Run(p.payLose.transform.Find("bg/look").gameObject);
-        Assert.Equal("当前观看<color=red>1</color>次", Text(p.payLose, "bg/currNum"));
+        Run(p.payLose.transform.Find("bg/look").gameObject);
+        Assert.Equal("当前观看<color=red>2</color>次", Text(p.payLose, "bg/currNum"));
+        Assert.Empty(Player.Exceptions);
+        Assert.Single(UnityDoDesSingle<HttpTool>.Get.RefreshAdNumView.GetInvocationList());
+        Assert.Equal(signHandlers, ContinuousSignIn.SignEvent.GetInvocationList().Length);
+        Run(p.extract.gameObject);
+        Assert.Equal("打款未成功，请稍后再试", Tooltip.Last);
+        Assert.Equal(3000, Data.HbMoney);
+    }
+
+    [Fact]
+    public void RedPacketTakesCoinsAndShowsBalance()
+    {
+        var p = Open(120000);
+        Run(p.hongbao_but.gameObject);
+        Assert.Equal(20000, Data.HbMoney);
+        Assert.Equal("2", p.Hb_text.text);
         Assert.Empty(Player.Exceptions);
     }
 }

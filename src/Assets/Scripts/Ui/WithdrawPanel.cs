@@ -524,6 +524,12 @@ public partial class WithdrawPanel : BaseUI
         base.Hide();
         UnityDoDesSingle<AdManager>.Get.ContinueFullScenecountDownTimer();
     }
+
+    private void OnDestroy()
+    {
+        UnityDoDesSingle<HttpTool>.Get.RefreshAdNumView -= RefreshAdNumView;
+        ContinuousSignIn.SignEvent -= RefsignGoText;
+    }
 }
 
 [Serializable]

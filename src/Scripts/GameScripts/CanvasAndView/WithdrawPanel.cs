@@ -190,6 +190,7 @@ public partial class WithdrawPanel : BaseUI
 
         StartCoroutine(IsRefreshIcon());
         RefreshNickName();
+        RefreshHBView();
         zfblogin_but.Refresh();
         hb_but.Refresh();
         hongbao_but.Refresh();
