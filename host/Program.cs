@@ -58,6 +58,7 @@ public static class Program
                 Console.WriteLine("> commands: click PATH, wait SECONDS, screen, quit");
             }
         }
+        Player.Quit();
         if (line == null)
         {
             PrintScreen();
@@ -66,7 +67,7 @@ public static class Program
         return 0;
     }
 
-    /// <summary> The stand-in server on GAME_SERVER's port, unless one already answers there. </summary>
+    /// <summary> The stand-in server on GAME_SERVER's port, unless one already answers there; its clock moves with the frames, its accounts are kept beside the save folder. </summary>
     static GameServer.StandInServer StartServerIfNone()
     {
         int port = GameServer.StandInServer.PortFromEnvironment();
@@ -79,8 +80,10 @@ public static class Program
         }
         catch (SocketException)
         {
-            var server = new GameServer.StandInServer();
+            var server = new GameServer.StandInServer { AccountsFile = Application.persistentDataPath + ".server.json" };
+            server.StartClockFromEnvironment();
             server.Start(port);
+            Player.TimeMoved = seconds => server.ClockOffset += TimeSpan.FromSeconds(seconds);
             return server;
         }
     }

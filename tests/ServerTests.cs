@@ -125,4 +125,24 @@ public class ServerTests : GameTest
         Assert.Equal("0", Panel<HomeMainPlane>().hbMoney_text.text);
         Assert.Empty(Player.Exceptions);
     }
+
+    // 服务器的账号记在文件里：服务器重新开过，同一存档的玩家仍是登录状态，请求不被拒
+    [Fact]
+    public void AccountsFileKeepsThePlayerLoggedInAfterAServerRestart()
+    {
+        Server.AccountsFile = Path.Combine(DataPath, "server.json");
+        StartGame();
+        Login();
+        Server.Stop();
+        using var next = new GameServer.StandInServer { AccountsFile = Server.AccountsFile };
+        next.Start(Server.Port);
+
+        StartGame();
+        Player.Advance(16);
+
+        Assert.Equal(Data.GameDataModel.Token, next.Users.Single().Token);
+        Assert.Equal(Server.Users[0].CreateTime, next.Users[0].CreateTime);
+        Assert.DoesNotContain("error receiving.", Player.Logs);
+        Assert.Empty(Player.Exceptions);
+    }
 }

@@ -2,9 +2,12 @@
 // answering every endpoint of the client's HttpPostListConfig in the shapes HttpTool parses
 // ({"status":1,"message":"ok","data":...}), keeping what it is sent in memory per user, plus the
 // time address (a Date header and the sysTime2 JSON) and the WeChat avatars it hands out.
+// Its clock is the machine's plus ClockOffset (GAME_SERVER_TIME sets where it starts); its accounts
+// are kept in AccountsFile when one is given (the host gives one beside the save folder).
 // WXPay is the WeChat pay-out: it answers unpaid unless a test sets PayOutAllowed.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -62,6 +65,9 @@ namespace GameServer
 
         public DateTime Now => DateTime.Now + ClockOffset;
 
+        /// <summary>Where the accounts (users with their tokens and withdrawals, ad accounts) are kept across runs; null: in memory only.</summary>
+        public string AccountsFile { get; set; }
+
         /// <summary>The game config GetGameConfigData serves; tests may change any key.</summary>
         public JObject Config { get; } = JObject.Parse(DefaultConfig);
 
@@ -86,8 +92,22 @@ namespace GameServer
             return Uri.TryCreate(server, UriKind.Absolute, out Uri uri) ? uri.Port : DefaultPort;
         }
 
+        /// <summary>The clock starts at GAME_SERVER_TIME (e.g. "2026-12-10 23:59:00") when that is set.</summary>
+        public void StartClockFromEnvironment()
+        {
+            string start = Environment.GetEnvironmentVariable("GAME_SERVER_TIME");
+            if (!string.IsNullOrEmpty(start))
+            {
+                ClockOffset = DateTime.Parse(start, CultureInfo.InvariantCulture) - DateTime.Now;
+            }
+        }
+
         public void Start(int port = DefaultPort)
         {
+            if (File.Exists(AccountsFile))
+            {
+                JsonConvert.PopulateObject(File.ReadAllText(AccountsFile), this);
+            }
             Port = port;
             listener = new HttpListener();
             listener.Prefixes.Add($"http://127.0.0.1:{port}/");
@@ -205,6 +225,10 @@ namespace GameServer
                 default:
                     Reply(ctx, 404, Fail("not found"));
                     return;
+            }
+            if (AccountsFile != null)
+            {
+                File.WriteAllText(AccountsFile, JsonConvert.SerializeObject(new { Users, AdAccounts }, Formatting.Indented));
             }
             Reply(ctx, 200, answer);
         }
@@ -325,6 +349,7 @@ namespace GameServer
             byte[] bytes = Encoding.UTF8.GetBytes(answer.ToString(Formatting.None));
             ctx.Response.StatusCode = status;
             ctx.Response.ContentType = "application/json; charset=utf-8";
+            ctx.Response.ContentLength64 = bytes.Length;
             ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
             ctx.Response.Close();
         }

@@ -15,6 +15,8 @@ namespace UnityEngine.StandIn
         public static readonly List<string> Logs = new List<string>();
         public static readonly List<Exception> Exceptions = new List<Exception>();
         public static Action<LogType, string> LogMessage { get; set; }
+        // Told the simulated seconds of each frame before it runs (the host moves its server's clock with it).
+        public static Action<float> TimeMoved { get; set; }
 
         public static string ActiveSceneName => Scenes.activeName;
         // What the device answers to an Android call "class.member" instead of the default (e.g. a setting the user made there).
@@ -73,6 +75,7 @@ namespace UnityEngine.StandIn
         {
             if (Http.pending > 0) Http.arrived.Wait(20);
             while (Http.arrived.CurrentCount > 0) Http.arrived.Wait(0);
+            TimeMoved?.Invoke(FrameTime);
             Life.Frame(FrameTime);
         }
 
@@ -104,6 +107,14 @@ namespace UnityEngine.StandIn
             foreach (string message in paused ? new[] { "OnApplicationFocus", "OnApplicationPause" } : new[] { "OnApplicationPause", "OnApplicationFocus" })
                 foreach (MonoBehaviour b in World.behaviours.ToList())
                     if (!b.destroyed && b.gameObject.Live) Life.Send(b, message, message == "OnApplicationPause" ? paused : !paused);
+        }
+
+        // The application ends as Unity ends it: it goes to the background, then OnApplicationQuit to every live script.
+        public static void Quit()
+        {
+            SetApplicationPause(true);
+            foreach (MonoBehaviour b in World.behaviours.ToList())
+                if (!b.destroyed && b.gameObject.Live) Life.Send(b, "OnApplicationQuit");
         }
 
         // The scene's root objects (those kept by DontDestroyOnLoad included), in creation order.

@@ -43,7 +43,7 @@ namespace UnityEngine
             if (methods.TryGetValue((type, name), out MethodInfo m)) return m;
             for (Type t = type; m == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
                 m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .FirstOrDefault(x => x.Name == name && !x.IsGenericMethod && x.GetParameters().Length == (name.StartsWith("OnApplication") ? 1 : 0));
+                    .FirstOrDefault(x => x.Name == name && !x.IsGenericMethod && x.GetParameters().Length == (name.StartsWith("OnApplication") && name != "OnApplicationQuit" ? 1 : 0));
             return methods[(type, name)] = m;
         }
 

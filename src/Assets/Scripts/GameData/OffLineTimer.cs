@@ -35,11 +35,11 @@ public class OffLineTimer : MonoBehaviour
     }
 
     /// <summary>
-    /// 记下离开（下线）的时间
+    /// 记下离开（下线）的时间：最后取到的服务器时间，还没取到时用本机时间
     /// </summary>
     public void Off()
     {
-        PlayerPrefs.SetString(OffLineTimeKey, DateTime.Now.ToString());
+        PlayerPrefs.SetString(OffLineTimeKey, WEBTimeManagerScript.CurrentTime ?? DateTime.Now.ToString());
     }
 
     private void OnApplicationPause(bool pause)
