@@ -26,6 +26,39 @@ public static class HostScenes
             GameObject core = game.transform.Find("Core").gameObject;
             core.AddComponent(playCore ? typeof(PlayCore) : typeof(FindDifferentCoreCtr));
         });
+        RegisterSignInCanvas();
+    }
+
+    /// <summary>
+    /// The prefab the home screen's online-award entry instantiates (UI/SingInUI/SinginCanvas): the 7-day grid with
+    /// its claim button, the close button, the online rewards with their progress bar; and the entry's "!".
+    /// </summary>
+    static void RegisterSignInCanvas()
+    {
+        Player.RegisterPrefab("UI/MainPlane", plane => plane.AddComponent<HomeMainPlane>().onelineAward.gameObject.AddComponent<SinginTanhaoShwo>());
+        Player.RegisterPrefab("UI/SingInUI/SinginCanvas", canvas =>
+        {
+            canvas.AddComponent<Canvas>();
+            Transform bg = canvas.transform.Find("SinginBGImage");
+            var grid = bg.Find("Grid").gameObject.AddComponent<CreatSingInScript>();
+            Cell(grid.SingIn);
+            Cell(grid.SingInSeven);
+            var but = bg.Find("GetSingINAwardBUT").gameObject.AddComponent<SingInbutScript>();
+            but.creatSingInScript.transform.parent.SetParent(null);   // not the blank it was filled with: the grid
+            but.creatSingInScript = grid;
+            canvas.transform.Find("Close").gameObject.AddComponent<CloseSInginPackaheScript>();
+            Transform online = canvas.transform.Find("OnLineBGImage");
+            online.gameObject.AddComponent<OnLinePackgeScript>();
+            online.Find("List").gameObject.AddComponent<OnLineGetButScript>();
+        });
+    }
+
+    // A day's cell is a prefab of its own (taken out of the canvas), its "signed" mark hidden.
+    static void Cell(GameObject cell)
+    {
+        cell.transform.parent.SetParent(null);
+        cell.AddComponent<SIngIDSetScript>();
+        cell.transform.Find("RedBackground/AccomplishSinginImage").gameObject.SetActive(false);
     }
 
     /// <summary> A fresh world with the scenes registered, started at scene 0. </summary>

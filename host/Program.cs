@@ -115,6 +115,20 @@ public static class Program
                 }
             }
         }
+        // canvases the game instantiates at the root (the sign-in canvas), and the "!" of the home screen's entry to it
+        foreach (GameObject canvas in Player.RootObjects().Where(r => r.GetComponents<Canvas>().Length > 0))
+        {
+            Console.WriteLine("[" + canvas.name + "]");
+            foreach (Text text in canvas.GetComponentsInChildren<Text>().Where(t => !string.IsNullOrEmpty(t.text)))
+            {
+                Console.WriteLine("    " + PathOf(text.transform).Substring(canvas.name.Length + 1) + ": " + text.text);
+            }
+        }
+        SinginTanhaoShwo entry = UnityEngine.Object.FindObjectOfType<SinginTanhaoShwo>();
+        if (entry != null && entry.tanhao.activeSelf)
+        {
+            Console.WriteLine("! " + PathOf(entry.transform));
+        }
         if (Tooltip.Last != null)
         {
             Console.WriteLine("tip: " + Tooltip.Last);

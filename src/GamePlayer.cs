@@ -44,7 +44,7 @@ public class GamePlayerDataModel
     public int bannerDayNum = 0;
     public int HbMode;//红包模式 2为小额模式
     public int CountSign;//累计签到次数（7天一轮）
-    public bool SingIn;//今日是否已签到
+    public bool SingIn;//本关是否已签到（进入下一关时清除）
     public int PassCounts;//签到需通过的关卡数
     public int SingInDays;//签到天数
     /// <summary>

@@ -36,9 +36,6 @@ public class SinginTanhaoShwo : MonoBehaviour
                     tanhao.SetActive(true);
                     break;
                 }
-                {
-                    tanhao.SetActive(false);
-                }
             }
         }
     }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
@@ -74,7 +75,9 @@ public class SignInTests : GameTest
             Assert.False(s.gameObject.activeSelf);
             TapAward(Award().getAward);
 
+            StartGame();   // a restart on the same save: the level's sign-in stays taken, its slot shows it
             s = OpenSignIn();
+            Assert.True(s.transform.Find("Count/lingqu/" + (level + 1) + "/shi/gray").gameObject.activeSelf);
             Tap(s.firstTimeSignIn_button);
             Player.Advance(1);
             Assert.Equal("每次关卡只可以领取一次哦", Tooltip.Last);
@@ -86,47 +89,49 @@ public class SignInTests : GameTest
         Assert.Empty(Player.Exceptions);
     }
 
-    // the old sign-in prefab the grid scripts look for: SinginCanvas(Clone)/SinginBGImage/GetSingINAwardBUT
-    static (Button but, Transform grid, GameObject mark, Button close) Grid()
+    static GameObject Mark => Panel<HomeMainPlane>().onelineAward.GetComponent<SinginTanhaoShwo>().tanhao;
+
+    // the home screen's online-award entry instantiates the sign-in canvas
+    static Transform OpenCanvas()
     {
-        GameObject root = Placeholder.Create("SinginCanvas(Clone)");
-        Transform bg = root.transform.Find("SinginBGImage");
-        var grid = bg.Find("Grid").gameObject.AddComponent<CreatSingInScript>();
-        var but = bg.Find("GetSingINAwardBUT").gameObject.AddComponent<Button>();
-        but.gameObject.AddComponent<SingInbutScript>().creatSingInScript = grid;
-        var mark = root.AddComponent<SinginTanhaoShwo>().tanhao;
-        var close = root.transform.Find("Close").gameObject.AddComponent<Button>();
-        close.gameObject.AddComponent<CloseSInginPackaheScript>();
+        Tap(Panel<HomeMainPlane>().onelineAward.GetComponent<Button>());
         Player.RunFrames(2);
-        return (but, grid.transform, mark, close);
+        return GameObject.Find("SinginCanvas(Clone)").transform;
+    }
+
+    static GameObject Claim(Transform canvas) => canvas.Find("SinginBGImage/GetSingINAwardBUT").gameObject;
+
+    static void Close(Transform canvas)
+    {
+        Tap(canvas.Find("Close").GetComponent<Button>());
+        Player.RunFrames(1);
     }
 
     [Fact]
     public void GridClaimsOnceADay()
     {
         Start();
-        var g = Grid();
-        Assert.Equal(7, g.grid.GetComponentsInChildren<SIngIDSetScript>().Length);
-        Assert.True(g.mark.activeSelf);
-        Tap(g.but);
+        Transform c = OpenCanvas();
+        Assert.True(Mark.activeSelf);
+        Assert.True(Player.Click(Claim(c)));
         Assert.Equal(GameManager.SingInAward[0], TakeCommon());
         Assert.Equal(1, SingManagerScript.SingInNumber);
-        Assert.False(g.mark.activeSelf);
-        Assert.False(Player.Click(g.but.gameObject));
-        var day1 = Array.Find(g.grid.GetComponentsInChildren<SIngIDSetScript>(), d => d.ID == 1);
-        Assert.Equal("第一天", day1.showDayNum.text);
-        Assert.True(day1.transform.Find("RedBackground/AccomplishSinginImage").gameObject.activeSelf);
+        Assert.False(Mark.activeSelf);
+        Assert.False(Player.Click(Claim(c)));
+        var days = c.Find("SinginBGImage/Grid").GetComponentsInChildren<SIngIDSetScript>();
+        Assert.Equal(7, days.Length);
+        Assert.Equal("第一天", days[0].showDayNum.text);
+        Assert.Equal(new[] { 1 }, days.Where(d => d.transform.Find("RedBackground/AccomplishSinginImage").gameObject.activeSelf).Select(d => d.ID));
 
-        Tap(g.close);
-        Player.RunFrames(1);
-        g = Grid();
-        Assert.False(Player.Click(g.but.gameObject));
-        Tap(g.close);
+        Close(c);
+        c = OpenCanvas();
+        Assert.False(Player.Click(Claim(c)));
+        Close(c);
 
         Move(TimeSpan.FromDays(1));
-        g = Grid();
-        Assert.True(g.mark.activeSelf);
-        Tap(g.but);
+        c = OpenCanvas();
+        Assert.True(Mark.activeSelf);
+        Assert.True(Player.Click(Claim(c)));
         Assert.Equal(GameManager.SingInAward[1], TakeCommon());
         Assert.Equal(2, SingManagerScript.SingInNumber);
         Assert.Empty(Player.Exceptions);
@@ -173,22 +178,23 @@ public class SignInTests : GameTest
     public void FirstOnlineRewardAt120PaidOnce()
     {
         Start();
-        GameObject root = Placeholder.Create("OnLine");
-        var but = root.transform.Find("GetAwardOnLineBUT").gameObject.AddComponent<Button>();
-        var list = root.transform.Find("List").gameObject.AddComponent<OnLineGetButScript>();
-        Player.RunFrames(2);
-        Assert.Equal(4, list.transform.childCount);
-        Assert.False(Player.Click(but.gameObject));
+        Transform online = OpenCanvas().Find("OnLineBGImage");
+        GameObject but = online.Find("GetAwardOnLineBUT").gameObject;
+        Assert.Equal(4, online.Find("List").childCount);
+        Assert.False(Player.Click(but));
 
         Move(TimeSpan.FromSeconds(115));
         Player.RunFrames(1);
-        Assert.False(Player.Click(but.gameObject));
+        Assert.False(Player.Click(but));
         Move(TimeSpan.FromSeconds(6));
         Player.RunFrames(1);
-        Tap(but);
+        Assert.Equal(WEBTimeManagerScript.CurrentOnLineTime / 1800f, online.Find("OnLineTimeProgresssBGImage/Progress").GetComponent<Image>().fillAmount, 4);
+        Assert.True(Player.Click(but));
         Assert.Equal(GameManager.OnlineRewards[0], TakeCommon());
         Assert.Equal(1, OnLineTimeManagerScript.OnLineGetAwardCount);
-        Assert.False(Player.Click(but.gameObject));
+        Assert.Equal(new[] { true, false, false, false }, online.Find("List").GetComponentsInChildren<IDOnLineAwardScript>().Select(a => a.accomplish.activeSelf));
+        Assert.False(Player.Click(but));
+        Assert.True(Mark.activeSelf);   // the day's sign-in is still due
         Assert.Empty(Player.Exceptions);
     }
 }

@@ -84,12 +84,13 @@ namespace UnityEngine
     {
         static readonly Dictionary<(string, Type), Object> cache = new Dictionary<(string, Type), Object>();
         static readonly string[] textExtensions = { ".txt", ".json", ".bytes", ".csv", ".xml", ".html", ".htm", ".yaml", ".fnt" };
+        internal static readonly Dictionary<string, Action<GameObject>> prefabs = new Dictionary<string, Action<GameObject>>();
 
-        internal static void Clear() => cache.Clear();
+        internal static void Clear() { cache.Clear(); prefabs.Clear(); }
 
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 
-        // A real text file under Resources/ is loaded; anything else missing is a blank placeholder of the asked type.
+        // A real text file under Resources/ is loaded, a registered prefab is built on a blank one; anything else missing is a blank placeholder of the asked type.
         static Object Load(string path, Type type)
         {
             string name = path.Split('/').Last();
@@ -103,7 +104,7 @@ namespace UnityEngine
             }
             if (asset == null)
             {
-                if (key == typeof(GameObject)) asset = Placeholders.Asset(name);
+                if (key == typeof(GameObject)) { asset = Placeholders.Asset(name); if (prefabs.TryGetValue(path, out Action<GameObject> build)) build((GameObject)asset); }
                 else if (!type.IsAbstract) asset = Placeholders.Blank(type, name);
             }
             if (asset == null) return null;

@@ -44,6 +44,8 @@ namespace UnityEngine.StandIn
         public static void Seed(int seed) => Random.InitState(seed);
 
         public static void RegisterScene(int index, string name, Action builder) => Scenes.registered[index] = (name, builder);
+        // A prefab no file holds: the builder lays out its blank asset when Resources.Load first asks for the path.
+        public static void RegisterPrefab(string path, Action<GameObject> builder) => Resources.prefabs[path] = builder;
 
         public static void RunFrames(int n)
         {

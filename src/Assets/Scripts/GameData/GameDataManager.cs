@@ -94,11 +94,6 @@ public class GameDataManager : UnityDoDesSingle<GameDataManager>
     public bool isone;
 
     /// <summary>
-    /// 本关是否已领过签到奖励，进入下一关时清除
-    /// </summary>
-    public bool LevelState;
-
-    /// <summary>
     /// 红包币上限（服务器配置 jfCoin），未取得配置前不设上限
     /// </summary>
     public int MaxHbMoney = int.MaxValue;
@@ -267,7 +262,6 @@ public class GameDataManager : UnityDoDesSingle<GameDataManager>
         model.intDayNum = 0;
         model.feeDayNum = 0;
         model.bannerDayNum = 0;
-        model.SingIn = false;
         JsonTool.Save(model);
 
         GoWorkModel.goWorkNum = new GoWorkModel().goWorkNum;
@@ -318,7 +312,7 @@ public class GameDataManager : UnityDoDesSingle<GameDataManager>
     public void AddLevelGrade(int num)
     {
         GameDataModel.AddLevelGrade(num);
-        LevelState = false;
+        GameDataModel.SingIn = false;
         JsonTool.Save(GameDataModel);
         UnityDoDesSingle<TaskManager>.Get.RefreshTask(new TaskArgs { sign = "play", amount = num });
     }

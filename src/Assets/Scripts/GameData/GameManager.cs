@@ -615,14 +615,14 @@ public class GameManager : MonoBehaviour {
 
     /// <summary>
     /// 本关的签到奖励（按累计签到次数在7天奖励里取）：本关还没签时是下一格，
-    /// 签到后（LevelState 已置、次数已加一）仍是刚签的那一格，面板显示的和发的是同一份
+    /// 签到后（SingIn 已置、次数已加一）仍是刚签的那一格，面板显示的和发的是同一份
     /// </summary>
     public static int SignInCount
     {
         get
         {
             GameDataManager data = UnityDoDesSingle<GameDataManager>.Get;
-            return SingInAward[(data.GameDataModel.CountSign - (data.LevelState ? 1 : 0)) % SingInAward.Count];
+            return SingInAward[(data.GameDataModel.CountSign - (data.GameDataModel.SingIn ? 1 : 0)) % SingInAward.Count];
         }
     }
 

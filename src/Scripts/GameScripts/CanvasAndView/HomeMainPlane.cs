@@ -108,6 +108,11 @@ public class HomeMainPlane : BaseUI
             }
         });
         openMy.onClick = Withdrawbut.onClick;
+        //签到与在线奖励
+        onelineAward.GetComponent<Button>().onClick.AddListener(delegate
+        {
+            Instantiate(Resources.Load<GameObject>("UI/SingInUI/SinginCanvas"));
+        });
         mijiBut.onClick.AddListener(delegate {
             if (GameManager.Ins.IsSettlement)
             {

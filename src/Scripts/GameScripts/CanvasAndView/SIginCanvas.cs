@@ -95,7 +95,7 @@ public class SinginCanvas : BaseUI
     private void CheckBeforeSignIn()
     {
         GameDataManager gameData = UnityDoDesSingle<GameDataManager>.Get;
-        if (gameData.LevelState)
+        if (gameData.GameDataModel.SingIn)
         {
             Tooltip.ShowTooltip("每次关卡只可以领取一次哦");
             return;
@@ -103,7 +103,7 @@ public class SinginCanvas : BaseUI
         UnityDoDesSingle<StatisticsManager>.Get.SetEventId(StatisticsConfig.EventId.DailyCheckinVideo);
         UnityDoDesSingle<AdManager>.Get.ShowRewardAd(delegate
         {
-            gameData.LevelState = true;
+            gameData.GameDataModel.SingIn = true;
             gameData.GameDataModel.SingInDays++;
             gameData.GameDataModel.CountSign++;
             SqlSaveManager.SaveGlodStatistics(gameData.GameDataModel.gold, MoneyStatistics.singin, MoneyStatistics.singinin);
