@@ -3,6 +3,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.StandIn;
+using UnityEngine.UI;
 
 public static class HostScenes
 {
@@ -25,6 +26,10 @@ public static class HostScenes
             GameObject game = Placeholder.Create("Game");
             GameObject core = game.transform.Find("Core").gameObject;
             core.AddComponent(playCore ? typeof(PlayCore) : typeof(FindDifferentCoreCtr));
+            // objects the code finds by name: the new player's guide, a step for each thing that moves it on (NextGuideOver's
+            // callers: start a level, find a difference, WeChat login to withdraw), and the home screen's continuous-click red packet
+            Placeholder.Create("Guide").transform.GetChild(2);
+            Placeholder.Create("ContinuousClickHB", typeof(Button), typeof(ContinuousClickHB));
         });
     }
 

@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Net.Sockets;
 using System.Text;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
@@ -87,17 +88,31 @@ public static class Program
 
     static string PathOf(Transform t)
     {
-        return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+        return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name + Mark(t);
     }
 
-    /// <summary> An active object by its full path, or by the end of its path (e.g. MainPlane/signBut). </summary>
+    /// <summary> "#N" after a name that several shown siblings share (instantiated rows): t is the N-th of them. </summary>
+    static string Mark(Transform t)
+    {
+        var same = t.parent.Cast<Transform>().Where(s => s.name == t.name && s.gameObject.activeInHierarchy).ToList();
+        return same.Count > 1 ? "#" + (same.IndexOf(t) + 1) : "";
+    }
+
+    /// <summary> The path is the full path or its end, with or without the marks #N (without: the first of a name). </summary>
+    static bool Matches(string full, string path)
+    {
+        return new[] { full, Regex.Replace(full, "#[0-9]+", "") }.Any(p => p == path || p.EndsWith("/" + path));
+    }
+
+    /// <summary> An active object by its full path, or by the end of its path (e.g. MainPlane/signBut); a name
+    /// that several share takes #N for the N-th of them (e.g. TaskGo(Clone)#2/getAward), without it the first. </summary>
     static GameObject FindPath(string path)
     {
         return Player.RootObjects()
             .SelectMany(root => root.GetComponentsInChildren<Transform>())
             .Where(t => t.gameObject.activeInHierarchy)
             .Select(t => t.gameObject)
-            .FirstOrDefault(g => PathOf(g.transform) == path || PathOf(g.transform).EndsWith("/" + path));
+            .FirstOrDefault(g => Matches(PathOf(g.transform), path));
     }
 
     /// <summary> Each open panel and its texts. </summary>
@@ -115,9 +130,47 @@ public static class Program
                 }
             }
         }
+        PrintBoard();
+        PrintSceneObjects();
         if (Tooltip.Last != null)
         {
             Console.WriteLine("tip: " + Tooltip.Last);
+        }
+    }
+
+    /// <summary> PlayCore's fruit board: each cell's fruit kind (0 an empty cell), row by row as the level data lays it out. </summary>
+    static void PrintBoard()
+    {
+        if (PlayCore.Get == null)
+        {
+            return;
+        }
+        EntityItem[] cells = PlayCore.Get.transform.Find("itemsParent").GetComponentsInChildren<EntityItem>();
+        int width = UnityDoDesSingle<LevelConfigs>.Get.GetLevel(1).fruitsTemp[0].Length;
+        Console.WriteLine("board (a row: the K of its first cell, then each cell's fruit kind, 0 empty; cell K is " + PathOf(cells[0].transform.parent) + "/ChildK):");
+        for (int k = 0; k < cells.Length; k += width)
+        {
+            Console.WriteLine("    " + k.ToString().PadLeft(2) + ": " + string.Join(" ", cells.Skip(k).Take(width).Select(c => c.fruits)));
+        }
+    }
+
+    /// <summary> The scene's objects that the code finds by name: the guide's step shown, the continuous-click red packet
+    /// and which of its page's two looks is shown (art only, no text). </summary>
+    static void PrintSceneObjects()
+    {
+        GameObject guide = GameObject.Find("Guide");
+        foreach (Transform step in guide == null ? new Transform[0] : guide.transform.Cast<Transform>().Where(s => s.gameObject.activeSelf))
+        {
+            Console.WriteLine("guide: step " + (step.GetSiblingIndex() + 1) + " of " + guide.transform.childCount + " (" + PathOf(step) + ")");
+        }
+        if (ContinuousClickHB.ins != null && ContinuousClickHB.ins.activeInHierarchy)
+        {
+            Console.WriteLine("red packet: click " + PathOf(ContinuousClickHB.ins.transform));
+        }
+        ContinuousClickPanel page = UnityEngine.Object.FindObjectOfType<ContinuousClickPanel>();
+        if (page != null)
+        {
+            Console.WriteLine("red packet page: " + (page.maxGo.gameObject.activeSelf ? "maxGo (the full one)" : "defGo"));
         }
     }
 }

@@ -149,7 +149,7 @@ public class AdTests : GameTest
     public void DownloadTaskRound()
     {
         Start();
-        UnityDoDesSingle<UIManager>.Get.OpenUI<DownLoadTaskPanel>();
+        Player.Click(Panel<HomeMainPlane>().downloadtaskbut.gameObject);
         var p = Panel<DownLoadTaskPanel>();
         Assert.Equal("今日剩余5次", p.tooltip.text);
         Player.Click(p.start.gameObject);
@@ -171,15 +171,29 @@ public class AdTests : GameTest
     }
 
     [Fact]
+    public void ContinuousClickRedPacketOpensItsPageAfterTheDelay()
+    {
+        Start();
+        var ad = UnityDoDesSingle<AdManager>.Get;
+        for (int i = 1; i <= ad.adFeedNum; i++)
+        {
+            Assert.True(Player.Click(ContinuousClickHB.ins));
+            Assert.False(Open<ContinuousClickPanel>());
+            Player.Advance(ad.adupDelayTime);
+            Assert.True(Open<ContinuousClickPanel>());
+            Assert.Equal(i == ad.adFeedNum, Panel<ContinuousClickPanel>().maxGo.gameObject.activeSelf);
+            Player.Click(Panel<ContinuousClickPanel>().hide_button.gameObject);
+        }
+        Assert.Empty(Player.Exceptions);
+    }
+
+    [Fact]
     public void HintBeyondFiveFreeOnesPlaysAdAndClearsPair()
     {
         Start(true);
         var b = Panel<MenuPanel>().TpButton;
-        // the prefab's count badge: RefView hides the text's parent, a child of the button
-        var t = b.GetComponentInChildren<Text>(true).transform;
-        var badge = new GameObject("badge");
-        badge.transform.SetParent(b.transform);
-        t.SetParent(badge.transform);
+        // the count badge: RefView hides the text's parent, a child of the button
+        var badge = b.GetComponentInChildren<Text>(true).transform.parent.gameObject;
         var items = PlayCore.Get.transform.Find("itemsParent").GetComponentsInChildren<EntityItem>();
         int left = items.Count(i => i.fruits != 0);
         for (int i = 1; i <= 5; i++)

@@ -7,27 +7,14 @@ using Xunit;
 
 public class PlayTests : GameTest
 {
-    GameObject guide;
-
-    // 开到主页（guide 步引导在场景里），再换上一关两处不同：area 下两个 differentBut，各带孪生子物体
-    Transform Level(int guideSteps = 0)
+    // 开到主页，再换上一关 diffs 处不同：area 下 diffs 个 differentBut，各带孪生子物体
+    Transform Level(int diffs = 2)
     {
-        HostScenes.Start(DataPath);
-        if (guideSteps > 0)
-        {
-            guide = new GameObject("Guide");
-            Object.DontDestroyOnLoad(guide);
-            for (int i = 0; i < guideSteps; i++)
-            {
-                new GameObject("s").transform.SetParent(guide.transform);
-            }
-        }
-        Assert.True(Player.RunUntil(() => Player.ActiveSceneName == "main" && Player.PendingRequests == 0, 30));
-        Player.Advance(1);
+        StartGame();
         var lv = new GameObject("lv", typeof(Testssss));
         var area = new GameObject("area").transform;
         area.SetParent(lv.transform);
-        for (int i = 0; i < 2; i++)
+        for (int i = 0; i < diffs; i++)
         {
             Diff(Diff(area));
         }
@@ -106,10 +93,8 @@ public class PlayTests : GameTest
         Assert.True(Player.Click(tp.gameObject));
         Assert.True(Found(area, 0));
         Assert.Equal(0, PlayerPrefs.GetInt("提示次数"));
-        // 占位按钮的 Text 直接挂在按钮下：RefView 藏起 Text 的父物体即按钮本身，之后直接调它的 onClick
-        Assert.False(tp.gameObject.activeSelf);
-        tp.onClick.Invoke();
-        tp.onClick.Invoke();
+        Assert.True(Player.Click(tp.gameObject));
+        Assert.True(Player.Click(tp.gameObject));
         Assert.Equal("已到本关可提示上限！", Tooltip.Last);
         Assert.False(Found(area, 1));
         Won();
@@ -120,16 +105,16 @@ public class PlayTests : GameTest
     [Fact]
     public void GuideOnFirstLevel()
     {
-        var area = Level(2);
+        var area = Level(3);
         Login();
-        var s = guide.transform;
-        Assert.True(s.GetChild(0).gameObject.activeSelf);
-        Assert.False(s.GetChild(1).gameObject.activeSelf);
-        Player.Click(area.GetChild(0).gameObject);
-        Assert.False(s.GetChild(0).gameObject.activeSelf);
-        Assert.True(s.GetChild(1).gameObject.activeSelf);
-        Player.Click(area.GetChild(1).gameObject);
-        Assert.False(s.GetChild(1).gameObject.activeSelf);
+        var s = GameObject.Find("Guide").transform;
+        for (int i = 0; i < 3; i++)
+        {
+            Assert.True(s.GetChild(i).gameObject.activeSelf);
+            Assert.Equal(1, s.Cast<Transform>().Count(t => t.gameObject.activeSelf));
+            Player.Click(area.GetChild(i).gameObject);
+        }
+        Assert.False(s.GetChild(2).gameObject.activeSelf);
         Assert.True(Player.RunUntil(() => Player.PendingRequests == 0, 10));
         Assert.True(Data.GameDataModel.IsFinishGuide);
         Assert.Equal(1, (int)Server.Users[0].GameData["GuideIndex"]);

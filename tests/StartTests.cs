@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using UnityEngine.StandIn;
 using Xunit;
 
@@ -17,5 +19,30 @@ public class StartTests : GameTest
         Assert.Equal("第1关", home.levelGrade_text.text);
         Assert.Equal("还差4关可领取红包", home.hbTootip_text.text);
         Assert.Empty(Player.Exceptions);
+    }
+
+    // typed input as a player gives it: the fruit board on the screen, PATH#N for the N-th of the task rows
+    [Fact]
+    public void HostShowsTheBoardAndReachesRepeatedRows()
+    {
+        var screen = new StringWriter();
+        TextReader stdin = Console.In;
+        TextWriter stdout = Console.Out;
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", DataPath);
+        Console.SetIn(new StringReader("wait 5\nclick itemsParent/Child20\nclick itemsParent/Child21\nclick WXLoginPlane/login_but/login_but\nwait 5\nclick MenuPanel/task\nclick TaskGo(Clone)#7/getAward\nwait 3\n"));
+        Console.SetOut(screen);
+        try
+        {
+            Program.Main(new[] { "PlayCore" });
+        }
+        finally
+        {
+            Console.SetIn(stdin);
+            Console.SetOut(stdout);
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", null);
+        }
+        Assert.Contains("    16: 0 0 1 3 0 0 0 0\n", screen.ToString());
+        Assert.Contains("TaskGo(Clone)#2/describe/describe: 今日看视频1次\n", screen.ToString());
+        Assert.Contains("TaskGo(Clone)#2/toState/toState: 1/1\n", screen.ToString());
     }
 }

@@ -105,7 +105,7 @@ namespace UnityEngine
             if (type == typeof(Button))
             {
                 go.AddComponent<Image>();
-                Child(go, "Text").AddComponent<Text>();
+                Child(Child(go, "Text"), "Text").AddComponent<Text>();   // the label in a holder of its own: hiding its parent (a badge) leaves the button
             }
             return go.AddComponent(type);
         }

@@ -38,56 +38,9 @@ public class HomeMainPlane : BaseUI
             StartGame();
         });
       
-        signBut.onClick.AddListener(delegate {
-            if (GameManager.Ins.IsSettlement)
-            {
-                Tooltip.ShowTooltip("请等待结算本关");
-                return;
-            }
-            if (GameManager.IsHaveWifi)
-            {
-            
-                UnityDoDesSingle<UIManager>.Get.OpenUI<SinginCanvas>();
-            }
-            else
-            {
-                Tooltip.ShowTooltip("网络连接不可用");
-            }
-        });
-
-        lotteryBut.onClick.AddListener(delegate {
-            if (GameManager.Ins.IsSettlement)
-            {
-                Tooltip.ShowTooltip("请等待结算本关");
-                return;
-            }
-            if (GameManager.IsHaveWifi)
-            {
-               
-                UnityDoDesSingle<UIManager>.Get.OpenUI<LuckTurntableCanvas>();
-            }
-            else
-            {
-                Tooltip.ShowTooltip("网络连接不可用");
-            }
-        });
-
-        gowordBut.onClick.AddListener(delegate {
-            if (GameManager.Ins.IsSettlement)
-            {
-                Tooltip.ShowTooltip("请等待结算本关");
-                return;
-            }
-            if (GameManager.IsHaveWifi)
-            {
-               
-                UnityDoDesSingle<UIManager>.Get.OpenUI<GoWorkPanle>();
-            }else
-            {
-                Tooltip.ShowTooltip("网络连接不可用");
-            }
-
-        });
+        signBut.onClick.AddListener(OpenPanel<SinginCanvas>);
+        lotteryBut.onClick.AddListener(OpenPanel<LuckTurntableCanvas>);
+        gowordBut.onClick.AddListener(OpenPanel<GoWorkPanle>);
         if (!GameManager.IsHaveWifi)
         {
             Withdrawbut.gameObject.SetActive(false);
@@ -108,6 +61,7 @@ public class HomeMainPlane : BaseUI
             }
         });
         openMy.onClick = Withdrawbut.onClick;
+        downloadtaskbut.onClick.AddListener(OpenPanel<DownLoadTaskPanel>);
         mijiBut.onClick.AddListener(delegate {
             if (GameManager.Ins.IsSettlement)
             {
@@ -144,6 +98,26 @@ public class HomeMainPlane : BaseUI
 
         hongdian1.SetActive(PlayerPrefs.GetInt("LuckyDrow", 10) > 0);
 
+    }
+
+    /// <summary>
+    /// 主界面按钮打开页面：结算中、没有网络时不打开
+    /// </summary>
+    void OpenPanel<T>() where T : BaseUI
+    {
+        if (GameManager.Ins.IsSettlement)
+        {
+            Tooltip.ShowTooltip("请等待结算本关");
+            return;
+        }
+        if (GameManager.IsHaveWifi)
+        {
+            UnityDoDesSingle<UIManager>.Get.OpenUI<T>();
+        }
+        else
+        {
+            Tooltip.ShowTooltip("网络连接不可用");
+        }
     }
 
     public void RefreshLevelGrade_text()
