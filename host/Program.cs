@@ -121,25 +121,14 @@ public static class Program
         Console.WriteLine("===== screen (" + Player.ActiveSceneName + ") =====");
         foreach (BaseUI panel in Player.RootObjects().SelectMany(root => root.GetComponentsInChildren<BaseUI>()))
         {
-            Console.WriteLine("[" + PathOf(panel.transform) + "] " + panel.UIDescribe);
-            foreach (Text text in panel.GetComponentsInChildren<Text>())
-            {
-                if (!string.IsNullOrEmpty(text.text))
-                {
-                    Console.WriteLine("    " + PathOf(text.transform).Substring(PathOf(panel.transform).Length + 1) + ": " + text.text);
-                }
-            }
+            PrintTexts(panel.gameObject, "[" + PathOf(panel.transform) + "] " + panel.UIDescribe);
         }
         PrintBoard();
         PrintSceneObjects();
         // canvases the game instantiates at the root (the sign-in canvas), and the "!" of the home screen's entry to it
         foreach (GameObject canvas in Player.RootObjects().Where(r => r.GetComponents<Canvas>().Length > 0))
         {
-            Console.WriteLine("[" + canvas.name + "]");
-            foreach (Text text in canvas.GetComponentsInChildren<Text>().Where(t => !string.IsNullOrEmpty(t.text)))
-            {
-                Console.WriteLine("    " + PathOf(text.transform).Substring(canvas.name.Length + 1) + ": " + text.text);
-            }
+            PrintTexts(canvas, "[" + canvas.name + "]");
         }
         SinginTanhaoShwo entry = UnityEngine.Object.FindObjectOfType<SinginTanhaoShwo>();
         if (entry != null && entry.tanhao.activeSelf)
@@ -149,6 +138,17 @@ public static class Program
         if (Tooltip.Last != null)
         {
             Console.WriteLine("tip: " + Tooltip.Last);
+        }
+    }
+
+    /// <summary> A heading, then the shown texts under root, each by its path below root. </summary>
+    static void PrintTexts(GameObject root, string heading)
+    {
+        Console.WriteLine(heading);
+        string rootPath = PathOf(root.transform);
+        foreach (Text text in root.GetComponentsInChildren<Text>().Where(t => !string.IsNullOrEmpty(t.text)))
+        {
+            Console.WriteLine("    " + PathOf(text.transform).Substring(rootPath.Length + 1) + ": " + text.text);
         }
     }
 

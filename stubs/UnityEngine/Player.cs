@@ -107,16 +107,20 @@ namespace UnityEngine.StandIn
         public static void SetApplicationPause(bool paused)
         {
             foreach (string message in paused ? new[] { "OnApplicationFocus", "OnApplicationPause" } : new[] { "OnApplicationPause", "OnApplicationFocus" })
-                foreach (MonoBehaviour b in World.behaviours.ToList())
-                    if (!b.destroyed && b.gameObject.Live) Life.Send(b, message, message == "OnApplicationPause" ? paused : !paused);
+                SendToLiveScripts(message, message == "OnApplicationPause" ? paused : !paused);
         }
 
         // The application ends as Unity ends it: it goes to the background, then OnApplicationQuit to every live script.
         public static void Quit()
         {
             SetApplicationPause(true);
+            SendToLiveScripts("OnApplicationQuit");
+        }
+
+        static void SendToLiveScripts(string message, params object[] args)
+        {
             foreach (MonoBehaviour b in World.behaviours.ToList())
-                if (!b.destroyed && b.gameObject.Live) Life.Send(b, "OnApplicationQuit");
+                if (!b.destroyed && b.gameObject.Live) Life.Send(b, message, args);
         }
 
         // The scene's root objects (those kept by DontDestroyOnLoad included), in creation order.
