@@ -12,6 +12,7 @@ public class AndroidPermissionMgr : MonoBehaviour
 {
     public static List<string> permissionList = new List<string>();
     private int index = 0;
+    private string asked;
 
     private void Start()
     {
@@ -37,8 +38,9 @@ public class AndroidPermissionMgr : MonoBehaviour
 
     void GetPermissionWithName(string name, float delaytime)
     {
-        if (!Permission.HasUserAuthorizedPermission(name))
+        if (!Permission.HasUserAuthorizedPermission(name) && name != asked)
         {
+            asked = name;
             Permission.RequestUserPermission(name);
             StartCoroutine(CheckPermission(name, delaytime));
         }
@@ -59,6 +61,8 @@ public class AndroidPermissionMgr : MonoBehaviour
     IEnumerator CheckPermission(string name, float time)
     {
         yield return new WaitForSeconds(time);
+        //等用户答完权限弹窗（回到前台），答过的不再请求
+        while (!Application.isFocused) yield return null;
         GetPermissionWithName(name, time);
     }
 

@@ -64,7 +64,7 @@ public class HttpControl
     {
         Debug.Log("请求地址：" + url);
         //服务器请求
-        var webRequest = new UnityWebRequest(url, method == 1 ? "POST" : "GET");
+        using var webRequest = new UnityWebRequest(url, method == 1 ? "POST" : "GET");
         if (content != "" && content != null)
         {
             byte[] postBytes = System.Text.Encoding.UTF8.GetBytes(content);
@@ -111,14 +111,14 @@ public class HttpControl
         {
             yield break;
         }
-        var webRequest = new UnityWebRequest(url);
+        using var webRequest = new UnityWebRequest(url);
 
         var downloadHandler = new DownloadHandlerTexture();
         webRequest.downloadHandler = downloadHandler;
         var ao = webRequest.SendWebRequest();//开始服务器发送请求
         yield return ao;//当任务完成，则会开始接受返回值
 
-        if (ao.webRequest.isDone)
+        if (ao.webRequest.isDone && ao.webRequest.error == null)
         {
 
             action?.Invoke(downloadHandler.texture);

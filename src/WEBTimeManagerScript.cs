@@ -108,7 +108,7 @@ public class WEBTimeManagerScript : MonoBehaviour
     IEnumerator IServerTime(string url)
     {
         //获得url返回来的头文件
-        WWW www = new WWW(url);
+        using WWW www = new WWW(url);
         //获得头文件
         yield return www;
         if (www.isDone && string.IsNullOrEmpty(www.error))
@@ -173,7 +173,7 @@ public class WEBTimeManagerScript : MonoBehaviour
     /// </summary>
     public void RecordTime(string _value)
     {
-        CurrentTime = GMT2Local(_value).ToString();
+        CurrentTime = GMT2Local(_value).ToString("yyyy/M/d H:mm:ss", CultureInfo.InvariantCulture);
         //先判断是不是与上次在同一天
         //是  存储当前时间  不更新最后时间  让最后在线时间不为空
         //不是 存储当前时间  最后时间等于当前时间  不操作在线时间 该一天过去就从零开始

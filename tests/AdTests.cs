@@ -170,6 +170,18 @@ public class AdTests : GameTest
         Assert.Empty(Player.Exceptions);
     }
 
+    // the server turns 穿山甲's download task off and 优量宝's (which has no ad listed) on
+    [Fact]
+    public void DownloadTaskWithNoListedPlatformOnIsRefused()
+    {
+        Server.Config["downTask"] = "0-1-0";
+        Start();
+        Player.Click(Panel<HomeMainPlane>().downloadtaskbut.gameObject);
+        Player.Click(Panel<DownLoadTaskPanel>().start.gameObject);
+        Assert.Equal("暂无下载任务，请稍后再试", Tooltip.Last);
+        Assert.Empty(Player.Exceptions);
+    }
+
     [Fact]
     public void ContinuousClickRedPacketOpensItsPageAfterTheDelay()
     {

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -161,6 +162,25 @@ public class SignInTests : GameTest
         Move(TimeSpan.FromSeconds(60));
         Assert.Equal(max, WEBTimeManagerScript.CurrentOnLineTime);
         Assert.Empty(Player.Exceptions);
+    }
+
+    // a device whose culture writes times with AM/PM
+    [Fact]
+    public void OnlineSecondsAddUpOnA12HourClock()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("en-US");
+        try
+        {
+            Start();
+            Move(TimeSpan.FromSeconds(100));
+            Assert.InRange(WEBTimeManagerScript.CurrentOnLineTime, 100, 105);
+            Assert.Empty(Player.Exceptions);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using UnityEngine.Android;
 using UnityEngine.StandIn;
 using Xunit;
 
@@ -18,6 +20,27 @@ public class StartTests : GameTest
         Assert.True(home.gameObject.activeInHierarchy);
         Assert.Equal("第1关", home.levelGrade_text.text);
         Assert.Equal("还差4关可领取红包", home.hbTootip_text.text);
+        Assert.Empty(Player.Exceptions);
+    }
+
+    public override void Dispose()
+    {
+        Permission.AnswerSeconds = 0;
+        Permission.Denies = false;
+        base.Dispose();
+    }
+
+    // a user who takes 2 s over each permission dialog and denies it: each is asked, and the game goes on
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void DeniedPermissionsAreAskedAndTheGameGoesOn(bool permissionMgr)
+    {
+        Permission.AnswerSeconds = 2;
+        Permission.Denies = true;
+        StartGame(permissionMgr: permissionMgr);
+
+        Assert.Equal(4, Player.Logs.Where(l => l.StartsWith("[permission] denied")).Distinct().Count());
         Assert.Empty(Player.Exceptions);
     }
 

@@ -12,9 +12,10 @@ namespace UnityEngine
     }
 
     // Every call is logged and answered with defaults; a proxy handed over is called back on its own methods, with default arguments.
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
         readonly string className;
+        bool disposed;
 
         public AndroidJavaObject(string className, params object[] args)
         {
@@ -26,6 +27,7 @@ namespace UnityEngine
 
         object Answer(string member, object[] args, Type returns = null)
         {
+            if (disposed) throw new ObjectDisposedException(className);
             Debug.Log("[android] " + className + "." + member);
             foreach (AndroidJavaProxy proxy in (args ?? Array.Empty<object>()).OfType<AndroidJavaProxy>())
                 foreach (MethodInfo m in proxy.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
@@ -39,6 +41,9 @@ namespace UnityEngine
             if (typeof(AndroidJavaObject).IsAssignableFrom(returns)) return new AndroidJavaObject(className + "." + member, true);
             return returns.IsValueType ? Activator.CreateInstance(returns) : null;
         }
+
+        // Releases the handle: the object answers no call after this.
+        public void Dispose() => disposed = true;
 
         public void Call(string methodName, params object[] args) => Answer(methodName, args);
         public T Call<T>(string methodName, params object[] args) => (T)Answer(methodName, args, typeof(T));
@@ -62,14 +67,51 @@ namespace UnityEngine.Android
         public const string ExternalStorageRead = "android.permission.READ_EXTERNAL_STORAGE";
         public const string ExternalStorageWrite = "android.permission.WRITE_EXTERNAL_STORAGE";
 
-        internal static readonly HashSet<string> granted = new HashSet<string>();
+        static readonly HashSet<string> granted = new HashSet<string>();
 
-        public static bool HasUserAuthorizedPermission(string permission) => granted.Contains(permission);
+        // The user answers each dialog AnswerSeconds after it opens (at once by default) and grants
+        // unless Denies; a test sets both, and they hold over a restart. While a dialog is open the application has no focus and
+        // a second request shows nothing, as on Android.
+        public static float AnswerSeconds;
+        public static bool Denies;
+        static string asking;
+        static float answerAt;
 
-        // The user grants what is asked.
+        internal static bool DialogOpen
+        {
+            get
+            {
+                Answer();
+                return asking != null;
+            }
+        }
+
+        static void Answer()
+        {
+            if (asking == null || Time.time < answerAt) return;
+            if (Denies) Debug.Log("[permission] denied " + asking);
+            else if (granted.Add(asking)) Debug.Log("[permission] granted " + asking);
+            asking = null;
+        }
+
+        public static bool HasUserAuthorizedPermission(string permission)
+        {
+            Answer();
+            return granted.Contains(permission);
+        }
+
         public static void RequestUserPermission(string permission)
         {
-            if (granted.Add(permission)) Debug.Log("[permission] granted " + permission);
+            if (DialogOpen) return;
+            asking = permission;
+            answerAt = Time.time + AnswerSeconds;
+            Answer();
+        }
+
+        internal static void Reset()
+        {
+            granted.Clear();
+            asking = null;
         }
     }
 }

@@ -31,6 +31,7 @@ namespace UnityEngine
         public static string version { get; internal set; } = "1.0.0";
         public static NetworkReachability internetReachability { get; internal set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static int targetFrameRate { get; set; } = -1;
+        public static bool isFocused => !Android.Permission.DialogOpen;
     }
 
     public static class SystemInfo

@@ -65,7 +65,7 @@ namespace UnityEngine
         }
     }
 
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         Http.Reply reply;
 
@@ -77,6 +77,9 @@ namespace UnityEngine
 
         public string url { get; }
         public bool isDone => reply != null;
+
+        // Lets go of the answer's body and headers.
+        public void Dispose() => reply = null;
         public override bool keepWaiting => !isDone;
         public byte[] bytes => reply?.body ?? Array.Empty<byte>();
         public string text => Encoding.UTF8.GetString(bytes);
@@ -138,7 +141,7 @@ namespace UnityEngine.Networking
         public override bool isDone => webRequest.isDone;
     }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         readonly Dictionary<string, string> headers = new Dictionary<string, string>();
         Http.Reply reply;
@@ -153,6 +156,14 @@ namespace UnityEngine.Networking
         public bool isDone => reply != null;
         public long responseCode => reply?.code ?? 0;
         public string error => reply == null ? null : reply.failure ?? (reply.code >= 400 ? "HTTP/1.1 " + reply.code + " " + reply.reason : null);
+
+        // Lets go of the answer and of the handlers with their buffers.
+        public void Dispose()
+        {
+            reply = null;
+            uploadHandler = null;
+            downloadHandler = null;
+        }
 
         public void SetRequestHeader(string name, string value)
         {

@@ -30,7 +30,7 @@ namespace UnityEngine.StandIn
             World.Clear();
             Scenes.Clear();
             Resources.Clear();
-            Android.Permission.granted.Clear();
+            Android.Permission.Reset();
             AndroidAnswers.Clear();
             Time.Reset();
             Http.generation++;

@@ -12,6 +12,7 @@ public class InitWebData : MonoBehaviour
     public static List<string> permissionList = new List<string>();
     int index;
     int num;
+    string asked;
    
     // Start is called before the first frame update
     void Start()
@@ -40,8 +41,9 @@ public class InitWebData : MonoBehaviour
 
     void Get(string type, float time)
     {
-        if (!Permission.HasUserAuthorizedPermission(type) && num < 20)
+        if (!Permission.HasUserAuthorizedPermission(type) && type != asked && num < 20)
         {
+            asked = type;
             Permission.RequestUserPermission(type);
             StartCoroutine(Check(type,time));
             num++;
@@ -66,6 +68,8 @@ public class InitWebData : MonoBehaviour
     IEnumerator Check(string type, float time)
     {
         yield return new WaitForSeconds(time);
+        //等用户答完权限弹窗（回到前台），答过的不再请求
+        while (!Application.isFocused) yield return null;
         Get(type, time);
     }
 

@@ -236,8 +236,13 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
         WxIcon.content = jsonData.ToJson();
         WxIcon.incident.OnCompleted = (string data) =>
         {
-            GameDataManager.Get.isone = true;
             JsonData result = JsonMapper.ToObject(data);
+            if (result["message"].ToString() != "ok")
+            {
+                Tooltip.ShowTooltip(result["message"].ToString());
+                return;
+            }
+            GameDataManager.Get.isone = true;
 
             GameDataManager.Get.GameDataModel.Token = result["data"]["token"].ToString();
             GameDataManager.Get.GameDataModel.WxName = result["data"]["nickname"].ToString();
@@ -276,6 +281,7 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
                 int.Parse(result["video_times_ylb"].ToString()) +
                 int.Parse(result["video_times_ylh"].ToString()) +
                 int.Parse(result["video_times_ks"].ToString()) +
+                int.Parse(result["video_times_sig"].ToString()) +
                 int.Parse(result["video_times_oneway"].ToString()) +
                 int.Parse(result["video_times_klevin"].ToString());
 
@@ -493,7 +499,7 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
                             {
                                 GameManager.CoinFactorZu = new List<GameManager.CoinFactor>();
                             }
-                            GameManager.CoinFactorZu.Add(new GameManager.CoinFactor() { day = int.Parse(subStrings[0]), coinFactor = float.Parse(subStrings[1].Split(',')[0]), coinFactor50 = float.Parse(subStrings[1].Split(',')[1]) });
+                            GameManager.CoinFactorZu.Add(new GameManager.CoinFactor() { day = int.Parse(subStrings[0]), coinFactor = float.Parse(subStrings[1].Split(',')[0], System.Globalization.CultureInfo.InvariantCulture), coinFactor50 = float.Parse(subStrings[1].Split(',')[1], System.Globalization.CultureInfo.InvariantCulture) });
                         }
                         GameManager.CoinFactorZu.ForEach(x => { Debug.Log("关卡系数配置" + x.ToString()); });
                     }

@@ -268,7 +268,7 @@ public class GameManager : MonoBehaviour {
             return true;
         }
 
-        AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.solrezo.install.Tool");
+        using AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.solrezo.install.Tool");
         IsHaveJudgeInstall = androidJavaClass.CallStatic<bool>("lacksPermission", UnityDoDesSingle<CsjAdManager>.Get.GetActivity());
 
         return IsHaveJudgeInstall;
@@ -280,7 +280,7 @@ public class GameManager : MonoBehaviour {
     /// </summary>
     public void OpenInstallMenu()
     {
-        AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.solrezo.install.Tool");
+        using AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.solrezo.install.Tool");
         androidJavaClass.CallStatic("goAppDetailSettingIntent", Tool.GetActivity());
 
     }

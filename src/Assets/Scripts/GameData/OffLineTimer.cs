@@ -61,7 +61,7 @@ public class OffLineTimer : MonoBehaviour
     public IEnumerator GetCurrtime(Action<DateTime> action)
     {
         DateTime currtime = DateTime.Now;
-        WWW www = new WWW(HttpPostListConfig.SysTime);
+        using WWW www = new WWW(HttpPostListConfig.SysTime);
         yield return www;
         if (string.IsNullOrEmpty(www.error))
         {

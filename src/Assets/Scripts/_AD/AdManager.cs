@@ -821,7 +821,7 @@ public class AdManager : UnityDoDesSingle<AdManager>
     public bool ShowBanner(int showenum = 0)
     {
         CloseBanner();
-        if (UnityDoDesSingle<GameDataManager>.Get.GameDataModel.bannerDayNum <= AdConfig.BannerDayMax)
+        if (UnityDoDesSingle<GameDataManager>.Get.GameDataModel.bannerDayNum < AdConfig.BannerDayMax)
         {
             if (UnityDoDesSingle<ATSDKManager>.Get.BannerScenes.adReady())
             {
@@ -975,11 +975,11 @@ public class AdManager : UnityDoDesSingle<AdManager>
     {
         if(activeTime == -1)
         {
-            activeTime = DateTime.Now.Year * 365 + DateTime.Now.DayOfYear;
+            activeTime = (DateTime.Now.Date - DateTime.MinValue).Days;
         }
         else
         {
-            if((DateTime.Now.Year * 365 + DateTime.Now.DayOfYear) - activeTime == 1)
+            if((DateTime.Now.Date - DateTime.MinValue).Days - activeTime == 1)
             {
                 StartCoroutine(Tool.DelayedAction(() =>
                 {
@@ -1027,6 +1027,8 @@ public class AdManager : UnityDoDesSingle<AdManager>
     public void ShowDownLoadTaskReward()
     {
         if(!IsCsjDownLoadTaskCanShow && !IsYlbDownLoadTaskCanShow && !IsOneWayDownLoadTaskCanShow) { return; }
+        //只有列出广告的平台能展示，它们都关着就不轮换
+        if (!downLoadTaskSwitchList.GetRange(0, DownLoadTaskList.Count).Contains(true)) { return; }
         if (!downLoadTaskSwitchList[DownLoadTaskRewardInedx])
         {
             DownLoadTaskLoadError();

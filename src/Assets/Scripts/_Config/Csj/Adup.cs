@@ -14,9 +14,9 @@ public class Adup
         {
             string[] ads = jsonData["AdupConfig"].ToString().Split('-');
             feeIndex = int.Parse(ads[0]);
-            ratio = float.Parse(ads[1]);
-            updelayedTimeMin = float.Parse(ads[2]);
-            updelayedTimeMax = float.Parse(ads[3]);
+            ratio = float.Parse(ads[1], System.Globalization.CultureInfo.InvariantCulture);
+            updelayedTimeMin = float.Parse(ads[2], System.Globalization.CultureInfo.InvariantCulture);
+            updelayedTimeMax = float.Parse(ads[3], System.Globalization.CultureInfo.InvariantCulture);
             Debug.Log($"获取提拉配置--{jsonData["AdupConfig"].ToString()}");
         }
         catch (System.Exception e)
