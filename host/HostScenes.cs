@@ -44,6 +44,7 @@ public static class HostScenes
         Player.RegisterPrefab("UI/SingInUI/SinginCanvas", canvas =>
         {
             canvas.AddComponent<Canvas>();
+            canvas.AddComponent<GraphicRaycaster>();
             Transform bg = canvas.transform.Find("SinginBGImage");
             var grid = bg.Find("Grid").gameObject.AddComponent<CreatSingInScript>();
             Cell(grid.SingIn);

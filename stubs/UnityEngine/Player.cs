@@ -83,9 +83,12 @@ namespace UnityEngine.StandIn
 
         // What the EventSystem does on a tap on go: the click goes to the first object from go upwards with a click
         // handler; if there is none, go is a container and the tap lands on the front-most handler inside it.
+        // Under a canvas, only one that carries a GraphicRaycaster passes taps on to its objects.
         public static bool Click(GameObject go)
         {
             if (go == null || !go.activeInHierarchy) return false;
+            Canvas canvas = go.GetComponentInParent<Canvas>();
+            if (canvas != null && canvas.GetComponents<UI.GraphicRaycaster>().Length == 0) return false;
             for (Transform t = go.transform; t != null; t = t.parent)
                 if (Handle(t.gameObject)) return true;
             return GameObject.Walk(go, false).Skip(1).Reverse().Any(Handle);

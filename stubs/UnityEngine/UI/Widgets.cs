@@ -1,4 +1,4 @@
-// Part of the stand-in for the Unity engine: the UI components (Image, RawImage, Text, Button, Toggle, Slider, ScrollRect).
+// Part of the stand-in for the Unity engine: the UI components (GraphicRaycaster, Image, RawImage, Text, Button, Toggle, Slider, ScrollRect).
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -12,6 +12,9 @@ namespace UnityEngine.UI
     }
 
     public abstract class MaskableGraphic : Graphic { }
+
+    // What lets the EventSystem's taps reach a canvas's objects (Player.Click asks for it).
+    public class GraphicRaycaster : UIBehaviour { }
 
     public class Image : MaskableGraphic
     {

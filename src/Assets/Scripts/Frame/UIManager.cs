@@ -26,6 +26,7 @@ public class UIManager : UnityDoDesSingle<UIManager>
         {
             GameObject go = new GameObject("UICanvas");
             go.AddComponent<Canvas>();
+            go.AddComponent<UnityEngine.UI.GraphicRaycaster>();
             go.transform.SetParent(transform);
             canvas = go.transform;
             levelParents.Clear();
