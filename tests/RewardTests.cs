@@ -52,7 +52,7 @@ public class RewardTests : GameTest
     static int Next()
     {
         int hb = Data.HbMoney;
-        Tap(Panel<SettlementPanel>().putonglingqu);   // next's own onClick; next starts hidden
+        Tap(Panel<SettlementPanel>().putonglingqu);   // runs next's onClick; next starts hidden
         Assert.True(Shown<HomeMainPlane>() && !Shown<SettlementPanel>());
         Assert.Equal(hb, Data.HbMoney);
         Tap(Panel<AwardPanel>().getAward);
@@ -121,6 +121,28 @@ public class RewardTests : GameTest
         }
         Tap(Panel<OpenHbPanel>().open_button);
         Assert.InRange(TakeHb(), 150, 170);
+        Assert.Empty(Player.Exceptions);
+    }
+
+    // a win with no red packet (offline) after one with it: next2 goes on to one new level
+    [Fact]
+    public void NoRedPacketSettlementAfterRedPacketGoesOnOnce()
+    {
+        Login();
+        Win();
+        Next();
+        TakeHb();
+        GameManager.IsHaveWifi = false;
+        try
+        {
+            Tap(Win().next2);
+            Player.RunFrames(1);
+            Assert.Equal(1, FindDifferentCoreCtr.Ins.transform.childCount);
+        }
+        finally
+        {
+            GameManager.IsHaveWifi = true;
+        }
         Assert.Empty(Player.Exceptions);
     }
 

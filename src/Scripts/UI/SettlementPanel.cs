@@ -251,8 +251,8 @@ public class SettlementPanel : BaseUI
                     }
                 } });
             });
-            putonglingqu.onClick = next.onClick;
-            next2.onClick = next.onClick;
+            putonglingqu.onClick.AddListener(next.onClick.Invoke);
+            next2.onClick.AddListener(next.onClick.Invoke);
             Debug.Log(mdata.hbMoney);
             rewardNum_text.text = mdata.hbMoney.ToString();
             rewardNum_text.transform.localPosition = point;
