@@ -7,11 +7,13 @@ using Xunit;
 
 public class PlayTests : GameTest
 {
-    // 开到主页，再换上一关 diffs 处不同：area 下 diffs 个 differentBut，各带孪生子物体
-    Transform Level(int diffs = 2)
+    // 开到主页（start 为 false 时不重开），再换上一关 diffs 处不同：area 下 diffs 个 differentBut，各带孪生子物体
+    Transform Level(int diffs = 2, bool start = true)
     {
-        StartGame();
+        if (start)
+            StartGame();
         var lv = new GameObject("lv", typeof(Testssss));
+        lv.GetComponent<Testssss>().WinNum = diffs;
         var area = new GameObject("area").transform;
         area.SetParent(lv.transform);
         for (int i = 0; i < diffs; i++)
@@ -67,6 +69,15 @@ public class PlayTests : GameTest
         Assert.True(Tick(1).isOn);
         Won();
         Assert.Equal(1, PlayerPrefs.GetInt("DayCustomsClearance"));
+    }
+
+    // 一处不同的关后接两处的关：两个勾都看得见
+    [Fact]
+    public void MoreDifferencesAfterFewerShowEveryTick()
+    {
+        Level(1);
+        Level(2, false);
+        Assert.True(Tick(0).gameObject.activeInHierarchy && Tick(1).gameObject.activeInHierarchy);
     }
 
     [Fact]

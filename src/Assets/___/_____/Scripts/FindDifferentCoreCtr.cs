@@ -125,6 +125,7 @@ using UnityEngine.UI; public class FindDifferentCoreCtr : CoreBase
                 Console.WriteLine(e);
             }
             iii.GetComponent<Toggle>().isOn = false;
+            iii.gameObject.SetActive(true);
         }
         for (int i = winnum; i < winConditionTooltipParent.childCount; i++)
         {
