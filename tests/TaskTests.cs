@@ -175,6 +175,14 @@ public class TaskTests : GameTest
         Assert.Empty(Player.Exceptions);
     }
 
+    // a level counted before the task list has ever been built
+    [Fact]
+    public void LevelCountedBeforeTaskListIsBuilt()
+    {
+        Data.AddLevelGrade(1);
+        Assert.Equal(2, Data.GameDataModel.LevelGrade);
+    }
+
     [Fact]
     public void MenuRefusesDuringSettlement()
     {

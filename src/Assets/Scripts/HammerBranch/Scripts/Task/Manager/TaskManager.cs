@@ -95,7 +95,8 @@ public class TaskManager : UnityDoDesSingle<TaskManager>
                 continue;
             }
         }
-        TenTaskgo.transform.SetAsFirstSibling();
+        if (TenTaskgo != null)
+            TenTaskgo.transform.SetAsFirstSibling();
     }
     public void RefreshTotip()
     {
