@@ -584,7 +584,7 @@ public class PlayCore : CoreBase
     /// <summary>
     /// 游戏的提示按钮  核心代码：遍历全部可以消除的点
     /// </summary>
-    public void Hint()
+    public bool Hint()
     {
         foreach (var ts in fruitsDictionary.Values)
         {
@@ -606,14 +606,14 @@ public class PlayCore : CoreBase
                         selectedItem = null;
                         ts.Remove(last);
                         ts.Remove(origin);
-                        return;
+                        return true;
                     }
 
                 }
             }
         }
 
-
+        return false;
     }
 
     UnityEngine.UI.Button Tooltip;
@@ -693,7 +693,8 @@ public class PlayCore : CoreBase
                  int shu = UnityEngine.PlayerPrefs.GetInt("提示次数", 5);
                  if (shu > 0)
                  {
-                     Hint();
+                     if (!Hint())
+                         return;
                      shu--;
                      UnityEngine.PlayerPrefs.SetInt("提示次数", shu);
                      RefView();

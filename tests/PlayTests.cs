@@ -95,7 +95,7 @@ public class PlayTests : GameTest
     }
 
     [Fact]
-    public void HintFreeThenAdThenCap()
+    public void HintFreeThenAd()
     {
         var area = Level();
         Login();
@@ -104,9 +104,8 @@ public class PlayTests : GameTest
         Assert.True(Player.Click(tp.gameObject));
         Assert.True(Found(area, 0));
         Assert.Equal(0, PlayerPrefs.GetInt("提示次数"));
-        Assert.True(Player.Click(tp.gameObject));
-        Assert.True(Player.Click(tp.gameObject));
-        Assert.Equal("已到本关可提示上限！", Tooltip.Last);
+        Assert.True(Player.Click(tp.gameObject));   // an ad: its hint comes once it is watched
+        Assert.True(Player.Click(tp.gameObject));   // the ad still plays
         Assert.False(Found(area, 1));
         Won();
         Assert.True(Found(area, 1));

@@ -66,7 +66,8 @@ using UnityEngine.UI; public class FindDifferentCoreCtr : CoreBase
             }
             else
             {
-                UnityDoDesSingle<AdManager>.Get.ShowRewardAd(()=> { GetComponentInChildren<Testssss>().Tooltip();}, false);
+                UnityDoDesSingle<AdManager>.Get.ShowRewardAd(()=> { GetComponentInChildren<Testssss>().Tooltip(); haveTooltip++; }, false);
+                return;
             }
 
             haveTooltip++;
