@@ -65,7 +65,7 @@ public class GamePlayerDataModel
     public void AddLevelGrade(int i=1)
     {
         LevelGrade += i;
-        GetCurrRole().levelGrade+=1;
+        GetCurrRole().levelGrade+=i;
     }
 }
 [System.Serializable]

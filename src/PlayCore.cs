@@ -379,7 +379,7 @@ public class PlayCore : CoreBase
             lrIns.transform.localRotation = q;
             float dis = Vector2.Distance(item[0], item[1]);
             RectTransform image = lrIns.transform.GetComponent<RectTransform>();
-            image.sizeDelta = new Vector2((int)(dis / 145f)*146, image.sizeDelta.y);
+            image.sizeDelta = new Vector2(dis / 145f * 146, image.sizeDelta.y);
 
             if (!cube.Contains(item[0]))
                 cube.Add(item[0]);
