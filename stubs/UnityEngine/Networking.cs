@@ -65,9 +65,12 @@ namespace UnityEngine
         }
     }
 
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         Http.Reply reply;
+
+        // Unity frees the request's native memory here; the stand-in holds none.
+        public void Dispose() { }
 
         public WWW(string url)
         {

@@ -116,6 +116,7 @@ public class GoWorkPanle : BaseUI
                                     currtime = WEBTimeManagerScript.GMT2Local(temp);
                                 }
                             }
+                            baiduwww.Dispose();
                         }
                         else
                         {
@@ -129,6 +130,7 @@ public class GoWorkPanle : BaseUI
                             }
 
                         }
+                        www.Dispose();
                         subtime = Convert.ToDateTime(GoWorkModel.Accomplish).Subtract(currtime);
                         if (subtime.TotalSeconds <= 0)
                         {
@@ -280,7 +282,7 @@ public class GoWorkPanle : BaseUI
     private string TimeConversion(float num)
     {
 
-        str = string.Format("{0}:{1}", (int)(num / 60), (num % 60).ToString("00"));
+        str = string.Format("{0}:{1}", (int)(num / 60), ((int)(num % 60)).ToString("00"));
         return str;
     }
     void Save()

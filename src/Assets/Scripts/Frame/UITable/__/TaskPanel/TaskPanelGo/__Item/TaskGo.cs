@@ -90,7 +90,7 @@ public class TaskGo : MonoBehaviour
         getAward.GetComponent<Image>().sprite = getAwardButSprite[3];
         UnityDoDesSingle<TaskManager>.Get.RefreshTotip();
         var t=mytask.condition[0].nowAmount == 0 ? 0 : countDown;
-        GameManager.Ins.StartDownTimer(t, downTimeText, () => {
+        coroutine = GameManager.Ins.StartDownTimer(t, downTimeText, () => {
             downTimeText.enabled = false;
             isLook = true;
             getAward.GetComponent<Image>().sprite = getAwardButSprite[4];
@@ -99,7 +99,7 @@ public class TaskGo : MonoBehaviour
     }
     string TimeConversion(float num)
     {
-        string t = string.Format("{0}:{1}", (int)(num / 60), (num % 60).ToString("00"));
+        string t = string.Format("{0}:{1}", (int)(num / 60), ((int)(num % 60)).ToString("00"));
         return t;
     }
     /// <summary>
@@ -138,7 +138,7 @@ public class TaskGo : MonoBehaviour
         {
             downTimeText.enabled = false;
             if (coroutine != null)
-                StopCoroutine(coroutine);
+                GameManager.Ins.StopCoroutine(coroutine);
             downTimeText.enabled = false;
             InGet();
             return;
@@ -213,7 +213,7 @@ public class TaskGo : MonoBehaviour
         getAward.interactable = false;
         downTimeText.enabled = false;
         if (coroutine != null)
-            StopCoroutine(coroutine);
+            GameManager.Ins.StopCoroutine(coroutine);
     }
     /// <summary>
     /// 去领奖
