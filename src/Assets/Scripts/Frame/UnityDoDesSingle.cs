@@ -14,6 +14,10 @@ public class UnityDoDesSingle<T> : MonoBehaviour where T : MonoBehaviour
             if (instance == null)
             {
                 instance = FindObjectOfType<T>();
+                if (instance != null)
+                {
+                    DontDestroyOnLoad(instance.gameObject);
+                }
             }
             if (instance == null)
             {

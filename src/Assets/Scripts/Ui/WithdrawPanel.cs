@@ -311,12 +311,13 @@ public partial class WithdrawPanel : BaseUI
                     }
                     else
                     {
+                        var way = wayConfig;
                         UnityDoDesSingle<AdManager>.Get.ShowFullScreenVideoAd(() =>
                         {
                             
-                            UnityDoDesSingle<HttpTool>.Get.WXPay(wayConfig.canWithdrawWayMoney,(fee) =>
+                            UnityDoDesSingle<HttpTool>.Get.WXPay(way.canWithdrawWayMoney,(fee) =>
                                 {
-                                        UnityDoDesSingle<GameDataManager>.Get.HbMoney -= wayConfig.canWithdrawWayMoney * 100;
+                                        UnityDoDesSingle<GameDataManager>.Get.HbMoney -= way.canWithdrawWayMoney * 100;
                                         RefreshHBView();
 
                                         UnityDoDesSingle<GameDataManager>.Get.GameDataModel.IsPay = true;
@@ -324,7 +325,7 @@ public partial class WithdrawPanel : BaseUI
                                         UnityDoDesSingle<GameDataManager>.Get.GameDataModel.IsOldUser = true;
 
                                         UnityDoDesSingle<GameDataManager>.Get.GameDataModel.WithdrawNum++;
-                                        wayConfig.withdrawNum++;
+                                        way.withdrawNum++;
                                         JsonTool.Save(UnityDoDesSingle<GameDataManager>.Get.GameDataModel);
                                         UnityDoDesSingle<HttpTool>.Get.UploadingGameData();
                                         UnityDoDesSingle<HttpTool>.Get.GetWxIsWithdrawal(false);
@@ -391,10 +392,11 @@ public partial class WithdrawPanel : BaseUI
                             Tooltip.ShowTooltip("当前系统繁忙");
                             return;
                         }
-                        UnityDoDesSingle<HttpTool>.Get.WXPay(wayConfig.canWithdrawWayMoney,(fee) =>
+                        var way = wayConfig;
+                        UnityDoDesSingle<HttpTool>.Get.WXPay(way.canWithdrawWayMoney,(fee) =>
                         {
 
-                            UnityDoDesSingle<GameDataManager>.Get.HbMoney -= wayConfig.canWithdrawWayMoney * 100;
+                            UnityDoDesSingle<GameDataManager>.Get.HbMoney -= way.canWithdrawWayMoney * 100;
                             RefreshHBView();
                             UnityDoDesSingle<HttpTool>.Get.GetWxIsWithdrawal(false);
                             UnityDoDesSingle<HttpTool>.Get.GetGameData((data) =>
@@ -404,8 +406,8 @@ public partial class WithdrawPanel : BaseUI
                             UnityDoDesSingle<GameDataManager>.Get.GameDataModel.IsOldUser = true;
                             JsonTool.Save(UnityDoDesSingle<GameDataManager>.Get.GameDataModel);
                             Tooltip.ShowTooltip("提现成功");
-                                wayConfig.withdrawNum += 1;
-                            butTicket_text.text = wayConfig.GetTargetNeedTicket().ToString();
+                                way.withdrawNum += 1;
+                            butTicket_text.text = way.GetTargetNeedTicket().ToString();
                             RefreshResidueView();
                         });
 
@@ -592,7 +594,7 @@ public class BaseGOPool
             go.SetActive(false);
         }
         go.transform.SetParent(parant ?? m_trans, true);//放置父物体
-        go.transform.localPosition = Vector3.zero;
+        go.transform.localPosition = posint;
         go.transform.localRotation = Quaternion.identity;
         go.transform.localScale = Vector3.one;
         m_queue_true.Add(go);
