@@ -379,7 +379,7 @@ public class PlayCore : CoreBase
             lrIns.transform.localRotation = q;
             float dis = Vector2.Distance(item[0], item[1]);
             RectTransform image = lrIns.transform.GetComponent<RectTransform>();
-            image.sizeDelta = new Vector2((int)(dis / 145f)*146, image.sizeDelta.y);
+            image.sizeDelta = new Vector2(dis / 145f * 146, image.sizeDelta.y);
 
             if (!cube.Contains(item[0]))
                 cube.Add(item[0]);
@@ -584,7 +584,7 @@ public class PlayCore : CoreBase
     /// <summary>
     /// 游戏的提示按钮  核心代码：遍历全部可以消除的点
     /// </summary>
-    public void Hint()
+    public bool Hint()
     {
         foreach (var ts in fruitsDictionary.Values)
         {
@@ -606,14 +606,14 @@ public class PlayCore : CoreBase
                         selectedItem = null;
                         ts.Remove(last);
                         ts.Remove(origin);
-                        return;
+                        return true;
                     }
 
                 }
             }
         }
 
-
+        return false;
     }
 
     UnityEngine.UI.Button Tooltip;
@@ -693,7 +693,8 @@ public class PlayCore : CoreBase
                  int shu = UnityEngine.PlayerPrefs.GetInt("提示次数", 5);
                  if (shu > 0)
                  {
-                     Hint();
+                     if (!Hint())
+                         return;
                      shu--;
                      UnityEngine.PlayerPrefs.SetInt("提示次数", shu);
                      RefView();

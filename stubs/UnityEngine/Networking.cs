@@ -69,6 +69,9 @@ namespace UnityEngine
     {
         Http.Reply reply;
 
+        // Unity frees the request's native memory here; the stand-in holds none.
+        public void Dispose() { }
+
         public WWW(string url)
         {
             this.url = url;

@@ -66,7 +66,8 @@ using UnityEngine.UI; public class FindDifferentCoreCtr : CoreBase
             }
             else
             {
-                UnityDoDesSingle<AdManager>.Get.ShowRewardAd(()=> { GetComponentInChildren<Testssss>().Tooltip();}, false);
+                UnityDoDesSingle<AdManager>.Get.ShowRewardAd(()=> { GetComponentInChildren<Testssss>().Tooltip(); haveTooltip++; }, false);
+                return;
             }
 
             haveTooltip++;
@@ -125,6 +126,7 @@ using UnityEngine.UI; public class FindDifferentCoreCtr : CoreBase
                 Console.WriteLine(e);
             }
             iii.GetComponent<Toggle>().isOn = false;
+            iii.gameObject.SetActive(true);
         }
         for (int i = winnum; i < winConditionTooltipParent.childCount; i++)
         {
