@@ -69,9 +69,6 @@ namespace UnityEngine
     {
         Http.Reply reply;
 
-        // Unity frees the request's native memory here; the stand-in holds none.
-        public void Dispose() { }
-
         public WWW(string url)
         {
             this.url = url;
@@ -83,6 +80,7 @@ namespace UnityEngine
 
         // Lets go of the answer's body and headers.
         public void Dispose() => reply = null;
+
         public override bool keepWaiting => !isDone;
         public byte[] bytes => reply?.body ?? Array.Empty<byte>();
         public string text => Encoding.UTF8.GetString(bytes);
