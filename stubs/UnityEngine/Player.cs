@@ -88,7 +88,7 @@ namespace UnityEngine.StandIn
         {
             if (go == null || !go.activeInHierarchy) return false;
             Canvas canvas = go.GetComponentInParent<Canvas>();
-            if (canvas != null && canvas.GetComponents<UI.GraphicRaycaster>().Length == 0) return false;
+            if (canvas != null && canvas.gameObject.Existing(typeof(UI.GraphicRaycaster)) == null) return false;
             for (Transform t = go.transform; t != null; t = t.parent)
                 if (Handle(t.gameObject)) return true;
             return GameObject.Walk(go, false).Skip(1).Reverse().Any(Handle);

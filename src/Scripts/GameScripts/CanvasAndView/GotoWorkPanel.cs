@@ -85,7 +85,7 @@ public class GoWorkPanle : BaseUI
                     if (!isget)
                     {
                         var currtime = DateTime.Now;
-                        WWW www = new WWW(HttpPostListConfig.SysTime);
+                        using WWW www = new WWW(HttpPostListConfig.SysTime);
 
                         while (!www.isDone)
                         {
@@ -94,7 +94,7 @@ public class GoWorkPanle : BaseUI
 
                         if (www.text.Length > 200)
                         {
-                            WWW baiduwww = new WWW(HttpPostListConfig.SysTime);
+                            using WWW baiduwww = new WWW(HttpPostListConfig.SysTime);
                             yield return baiduwww;
 
                             if (baiduwww.isDone && string.IsNullOrEmpty(baiduwww.error))
@@ -116,7 +116,6 @@ public class GoWorkPanle : BaseUI
                                     currtime = WEBTimeManagerScript.GMT2Local(temp);
                                 }
                             }
-                            baiduwww.Dispose();
                         }
                         else
                         {
@@ -130,7 +129,6 @@ public class GoWorkPanle : BaseUI
                             }
 
                         }
-                        www.Dispose();
                         subtime = Convert.ToDateTime(GoWorkModel.Accomplish).Subtract(currtime);
                         if (subtime.TotalSeconds <= 0)
                         {
