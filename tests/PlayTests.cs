@@ -12,8 +12,8 @@ public class PlayTests : GameTest
     {
         if (start)
             StartGame();
-        var lv = new GameObject("lv", typeof(Testssss));
-        lv.GetComponent<Testssss>().WinNum = diffs;
+        var lv = new GameObject("lv", typeof(FindDifferentLevel));
+        lv.GetComponent<FindDifferentLevel>().WinNum = diffs;
         var area = new GameObject("area").transform;
         area.SetParent(lv.transform);
         for (int i = 0; i < diffs; i++)

@@ -57,7 +57,7 @@ using UnityEngine.UI; public class FindDifferentCoreCtr : CoreBase
             int x = PlayerPrefs.GetInt("提示次数", 5);
             if (x > 0)
             {
-                GetComponentInChildren<Testssss>().Tooltip();
+                GetComponentInChildren<FindDifferentLevel>().Tooltip();
                 x--;
                 PlayerPrefs.SetInt("提示次数", x);
                 RefView();
@@ -66,7 +66,7 @@ using UnityEngine.UI; public class FindDifferentCoreCtr : CoreBase
             }
             else
             {
-                UnityDoDesSingle<AdManager>.Get.ShowRewardAd(()=> { GetComponentInChildren<Testssss>().Tooltip(); haveTooltip++; }, false);
+                UnityDoDesSingle<AdManager>.Get.ShowRewardAd(()=> { GetComponentInChildren<FindDifferentLevel>().Tooltip(); haveTooltip++; }, false);
                 return;
             }
 
@@ -112,7 +112,7 @@ using UnityEngine.UI; public class FindDifferentCoreCtr : CoreBase
         GameObject levelObj = Instantiate(levlesDataConfig.Levels[_index], transform);
         levelObj.transform.localPosition = new Vector3(-21f, 84.4f, 0);
 
-        winnum = levelObj.GetComponent<Testssss>().WinNum;
+        winnum = levelObj.GetComponent<FindDifferentLevel>().WinNum;
         for (int i = 1; i <= winnum; i++)
         {
             Transform iii;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using UnityEngine.UI;public class Testssss : MonoBehaviour
+using UnityEngine.UI;public class FindDifferentLevel : MonoBehaviour
 {
     public void Tooltip() {
         for (int i = 0; i < transform.Find("area").childCount; i++)
