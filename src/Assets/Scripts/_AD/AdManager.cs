@@ -295,26 +295,22 @@ public class AdManager : UnityDoDesSingle<AdManager>
     {
         CurrAd.ToString();
         List<adrand> tmpAdList = new List<adrand>();
-        tmpAdList.Add(new adrand() { index = CsjIndex, name = (int)0 });
-        tmpAdList.Add(new adrand() { index = YlbIndex, name = (int)1 });
-        tmpAdList.Add(new adrand() { index = YlhIndex, name = (int)2 });
-        tmpAdList.Add(new adrand() { index = KsIndex, name = (int)3 });
-        tmpAdList.Add(new adrand() { index = SigmobIndex, name = (int)4 });
-        tmpAdList.Add(new adrand() { index = OneWayIndex, name = (int)5 });
-        tmpAdList.Add(new adrand() { index = KVIndex, name = (int)6 });
-        tmpAdList.Add(new adrand() { index = ToponIndex, name = (int)7 });
+        tmpAdList.Add(new adrand() { index = CsjIndex, name = 0 });
+        tmpAdList.Add(new adrand() { index = YlbIndex, name = 1 });
+        tmpAdList.Add(new adrand() { index = YlhIndex, name = 2 });
+        tmpAdList.Add(new adrand() { index = KsIndex, name = 3 });
+        tmpAdList.Add(new adrand() { index = SigmobIndex, name = 4 });
+        tmpAdList.Add(new adrand() { index = OneWayIndex, name = 5 });
+        tmpAdList.Add(new adrand() { index = KVIndex, name = 6 });
+        tmpAdList.Add(new adrand() { index = ToponIndex, name = 7 });
         tmpAdList.Sort(delegate (adrand x, adrand y)
         {
             //系数从大到小排序  
             return (-(x.index.CompareTo(y.index)));
         });
-        int count = 0;
         for (int i = 0; i < tmpAdList.Count; i++)
         {
-            priority[i - count] = GetNumber(tmpAdList[i].name);
-        }
-        for (int i = 0; i < priority.Length; i++)
-        {
+            priority[i] = GetNumber(tmpAdList[i].name);
         }
     }
 
