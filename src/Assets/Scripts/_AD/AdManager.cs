@@ -384,11 +384,6 @@ public class AdManager : UnityDoDesSingle<AdManager>
         oneWayNumber.targetNum = OneWayIndex;
         kVNumber.targetNum = KVIndex;
         toponNumber.targetNum = ToponIndex;
-
-
-        for (int i = 0; i < priority.Length; i++)
-        {
-        }
     }
 
 
@@ -409,10 +404,6 @@ public class AdManager : UnityDoDesSingle<AdManager>
         oneWayNumber.maxTime = OneWayIndex;
         kVNumber.maxTime = KVIndex;
         toponNumber.maxTime = ToponIndex;
-
-        for (int i = 0; i < priority.Length; i++)
-        {
-        }
     }
 
 
