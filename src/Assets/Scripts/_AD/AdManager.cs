@@ -863,11 +863,11 @@ public class AdManager : UnityDoDesSingle<AdManager>
         }
     }
 
-    private bool realShowReward(Number index)
+    private bool realShowReward(Number number)
     {
-        Debug.Log("newreward播放:" + index + " 次数:" + index.currNum + "/" + index.targetNum);
+        Debug.Log("newreward播放:" + number + " 次数:" + number.currNum + "/" + number.targetNum);
         bool b = false;
-        switch (index.ToString())
+        switch (number.ToString())
         {
             case "CsjNumber":
                 b = UnityDoDesSingle<CsjAdManager>.Get.ShowExpressRewardAd();
