@@ -378,7 +378,7 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
                 Debug.Log("获取签到信息失败\n" + e.Message);
             }
             InitConfigTool.Init(typeof(InitGameDataAttribute), jsonData["data"]);
-        }; ;
+        };
         StartCoroutine(HttpTool.Get.HttpRank(null, Getgame));
     }
     /// <summary>
@@ -401,7 +401,7 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
             catch (System.Exception)
             {
             }
-        }; ;
+        };
         StartCoroutine(HttpTool.Get.HttpRank(null, diamondPost));
     }
 
@@ -778,7 +778,7 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
             GameDataManager.Get.GameDataModel.WithdrawNum = int.Parse(jsonData["data"]["Life"].ToString());
             Debug.Log("提现总次数" + GameDataManager.Get.GameDataModel.WithdrawNum.ToString());
             JsonTool.Save(GameDataManager.Get.GameDataModel);
-        }; ;
+        };
         StartCoroutine(HttpTool.Get.HttpRank(null, Game));
     }
 
@@ -831,7 +831,7 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
         GetOpenRequest.incident.OnCompleted = (data) =>
         {
             Debug.Log("广告统计发送成功");
-        }; ;
+        };
         StartCoroutine(HttpTool.Get.HttpRank(null, GetOpenRequest));
     }
     #endregion
