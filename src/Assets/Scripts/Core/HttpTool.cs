@@ -74,11 +74,11 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
                     if (!string.IsNullOrEmpty(versions))
                     {
                         CoerceUpdate.DownLoadVersion = versions.ToString();
-                        string[] bBbs = (versions.ToString().Split('_'));
-                        for (int i = 0; i < bBbs.Length; i++)
+                        string[] versionList = (versions.ToString().Split('_'));
+                        for (int i = 0; i < versionList.Length; i++)
                         {
-                            Debug.Log("各版本号" + bBbs[i]);
-                            if (bBbs[i].Equals(Application.version.ToString()))
+                            Debug.Log("各版本号" + versionList[i]);
+                            if (versionList[i].Equals(Application.version.ToString()))
                             {
                                 CoerceUpdate.DownLoadApkUrl = jsonData["zcwzqDownLoadUrl"].ToString();
                                 Debug.Log("打开强制更新页面");
