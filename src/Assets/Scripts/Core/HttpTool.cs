@@ -99,37 +99,37 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
 
     public void UploadingHbMoney(int HBMoney)
     {
-        var GetRecommend = HttpPostListConfig.WXSetHBMoneyUp;
+        var Upload = HttpPostListConfig.WXSetHBMoneyUp;
         JsonData jsonData = new JsonData()
         {
             ["Diamond"] = HBMoney
         };
         Debug.Log(jsonData.ToJson());
         Debug.Log("上传红包数据");
-        GetRecommend.content = jsonData.ToJson();
-        StartCoroutine(HttpRank(null, GetRecommend));
+        Upload.content = jsonData.ToJson();
+        StartCoroutine(HttpRank(null, Upload));
     }
 
 
     public void UpGuidin(int index)
     {
         Debug.Log(string.Format("上传新手引导的数据::{0}", index));
-        var GetRecommend = HttpPostListConfig.WXSetHBMoneyUp;
+        var Upload = HttpPostListConfig.WXSetHBMoneyUp;
         JsonData jsonData = new JsonData()
         {
             ["GuideIndex"] = index,
         };
-        GetRecommend.content = jsonData.ToJson();
-        StartCoroutine(HttpRank(null, GetRecommend));
+        Upload.content = jsonData.ToJson();
+        StartCoroutine(HttpRank(null, Upload));
     }
 
     public void UploadingGameData(JsonData data)
     {
         Debug.Log("上传数据::" + data.ToJson());
-        var GetRecommend = HttpPostListConfig.WXSetHBMoneyUp;
+        var Upload = HttpPostListConfig.WXSetHBMoneyUp;
 
-        GetRecommend.content = data.ToJson();
-        StartCoroutine(HttpRank(null, GetRecommend));
+        Upload.content = data.ToJson();
+        StartCoroutine(HttpRank(null, Upload));
     }
 
     public void UploadingGameData()
@@ -232,9 +232,9 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
         jsonData["os"] = "android";
 
 
-        var WxIcon = HttpPostListConfig.WXLoin;
-        WxIcon.content = jsonData.ToJson();
-        WxIcon.incident.OnCompleted = (string data) =>
+        var Login = HttpPostListConfig.WXLoin;
+        Login.content = jsonData.ToJson();
+        Login.incident.OnCompleted = (string data) =>
         {
             JsonData result = JsonMapper.ToObject(data);
             if (result["message"].ToString() != "ok")
@@ -325,7 +325,7 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
             action?.Invoke();
         };
 
-        StartCoroutine(HttpTool.Get.HttpRank(null, WxIcon));
+        StartCoroutine(HttpTool.Get.HttpRank(null, Login));
     }
 
 
@@ -407,9 +407,9 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
 
     public void RefreshWebData(Action action = null)
     {
-        var GetRecommend = HttpPostListConfig.GetGameConfigData;//获取游戏配置数据
+        var GameConfig = HttpPostListConfig.GetGameConfigData;//获取游戏配置数据
 
-        GetRecommend.incident.OnCompleted = (data) =>
+        GameConfig.incident.OnCompleted = (data) =>
         {
             Debug.Log("获网络数据" + data);
             JsonData jsonData = JsonMapper.ToObject(data);
@@ -457,14 +457,14 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
 
             action?.Invoke();
         };
-        StartCoroutine(HttpTool.Get.HttpRank(null, GetRecommend));
+        StartCoroutine(HttpTool.Get.HttpRank(null, GameConfig));
     }
 
     public void RefreshWebDownLoadTaskData()
     {
-        var GetRecommend = HttpPostListConfig.GetGameConfigData;//获取游戏配置数据
+        var GameConfig = HttpPostListConfig.GetGameConfigData;//获取游戏配置数据
 
-        GetRecommend.incident.OnCompleted = (data) =>
+        GameConfig.incident.OnCompleted = (data) =>
         {
             JsonData jsonData = JsonMapper.ToObject(data);
             if (jsonData["message"].ToString() == "ok")
@@ -643,7 +643,7 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
                 InitConfigTool.Init(typeof(InitConfigAttribute), jsonData);
             }
         };
-        StartCoroutine(HttpTool.Get.HttpRank(null, GetRecommend));
+        StartCoroutine(HttpTool.Get.HttpRank(null, GameConfig));
     }
 
     /// <summary>
