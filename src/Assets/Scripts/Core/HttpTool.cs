@@ -260,9 +260,9 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
                 Debug.Log("dSZFAJSFLKASJFLASJLJ" + result["data"]["game_data"]["CreateTime"].ToString());
                 Debug.Log("dSZFAJSFLKASJFLASJLJ" + long.Parse(result["data"]["game_data"]["CreateTime"].ToString()));
                 GameManager.createDateTime = ConvertLongToDateTime(long.Parse(result["data"]["game_data"]["CreateTime"].ToString()));
-                var s = System.DateTime.Now.Subtract(ConvertLongToDateTime(long.Parse(result["data"]["game_data"]["CreateTime"].ToString()))).TotalDays;
-                Debug.Log("dSZFAJSFLKASJFLASJLJ" + s.ToString());
-                GameManager.createDay = (int)s;
+                var days = System.DateTime.Now.Subtract(ConvertLongToDateTime(long.Parse(result["data"]["game_data"]["CreateTime"].ToString()))).TotalDays;
+                Debug.Log("dSZFAJSFLKASJFLASJLJ" + days.ToString());
+                GameManager.createDay = (int)days;
                 Debug.Log(string.Format("已经注册了{0}天", GameManager.createDay));
             }
             catch (Exception e)
@@ -357,9 +357,9 @@ public class HttpTool : UnityDoDesSingle<HttpTool>
                 GameManager.createDateTime = ConvertLongToDateTime(long.Parse(jsonData["data"]["CreateTime"].ToString()));
                 Debug.Log("dSZFAJSFLKASJFLASJLJ" + jsonData["data"]["CreateTime"].ToString());
                 Debug.Log("dSZFAJSFLKASJFLASJLJ" + long.Parse(jsonData["data"]["CreateTime"].ToString()));
-                var s = System.DateTime.Now.Subtract(ConvertLongToDateTime(long.Parse(jsonData["data"]["CreateTime"].ToString()))).TotalDays;
-                Debug.Log("dSZFAJSFLKASJFLASJLJ" + s.ToString());
-                GameManager.createDay = (int)s;
+                var days = System.DateTime.Now.Subtract(ConvertLongToDateTime(long.Parse(jsonData["data"]["CreateTime"].ToString()))).TotalDays;
+                Debug.Log("dSZFAJSFLKASJFLASJLJ" + days.ToString());
+                GameManager.createDay = (int)days;
                 Debug.Log(string.Format("已经注册了{0}天", GameManager.createDay));
             }
             catch (Exception e)
