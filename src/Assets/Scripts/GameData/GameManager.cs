@@ -58,7 +58,7 @@ public class GameManager : MonoBehaviour {
     private void Awake() {
         Ins = this;
 
-        Debug.Log("fasfasfasfsafsda"+ ConvertLongToDateTime(long.Parse("1631762700"))); ;
+        Debug.Log("fasfasfasfsafsda"+ ConvertLongToDateTime(long.Parse("1631762700")));
         DateTime ConvertLongToDateTime(long timeStamp)
         {
             DateTime dateTimeStart = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1));
