@@ -68,13 +68,6 @@ public partial class WithdrawPanel : BaseUI
         back.onClick.AddListener(delegate
         {
             UnityDoDesSingle<UIManager>.Get.CloseUI<WithdrawPanel>();
-            if (mydata != null)
-            {
-                if (mydata.isOne)
-                {
-                    
-                }
-            }
         });
 
         Func<Buton,bool> Func = delegate (Buton but)
@@ -153,7 +146,6 @@ public partial class WithdrawPanel : BaseUI
     {
         Debug.Log("我的界面刷新");
         lingqu_text.text = UnityDoDesSingle<LanguageManager>.Get.GetTextValue("Common.CollectionContent");
-        bool isOpenWx = false;
         if (PlayerPrefs.GetInt("WXOpenNowBind" + GameManager.WXOpenNowBind, 0) == UnityDoDesSingle<GameDataManager>.Get.IntWx || 2 == UnityDoDesSingle<GameDataManager>.Get.IntWx || 3 == UnityDoDesSingle<GameDataManager>.Get.IntWx)
         {
             WX.SetActive(true);
@@ -165,7 +157,6 @@ public partial class WithdrawPanel : BaseUI
             NoWX.SetActive(true);
             if (UnityDoDesSingle<GameDataManager>.Get.GameDataModel.HbMode == 2)
             {
-                isOpenWx = true;
                 WX.SetActive(false);
                 NoWX.SetActive(false);
             }
