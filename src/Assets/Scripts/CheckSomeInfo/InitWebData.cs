@@ -34,12 +34,12 @@ public class InitWebData : MonoBehaviour
     {
         if (permissionList.Count > 0)
         {
-            Get(permissionList[index], time);
+            GetPermissionWithName(permissionList[index], time);
         }
 
     }
 
-    void Get(string type, float time)
+    void GetPermissionWithName(string type, float time)
     {
         if (!Permission.HasUserAuthorizedPermission(type) && type != asked && num < 20)
         {
@@ -54,7 +54,7 @@ public class InitWebData : MonoBehaviour
             {
                 index++;
                 num++;
-                Get(permissionList[index], time);
+                GetPermissionWithName(permissionList[index], time);
 
             }
             else
@@ -70,7 +70,7 @@ public class InitWebData : MonoBehaviour
         yield return new WaitForSeconds(time);
         //等用户答完权限弹窗（回到前台），答过的不再请求
         while (!Application.isFocused) yield return null;
-        Get(type, time);
+        GetPermissionWithName(type, time);
     }
 
 }
