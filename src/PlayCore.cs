@@ -472,7 +472,7 @@ public class PlayCore : CoreBase
         return point;
     }
 
-    private Vector3 ppppp(Vector3 point)
+    private Vector3 ScreenToWorld(Vector3 point)
     {
         return Camera.main.ScreenToWorldPoint(point);
     }
