@@ -367,7 +367,7 @@ public class PlayCore : CoreBase
 
     private void createLineRender(LineModel points)
     {
-        List<Vector3> cube = new List<Vector3>();
+        List<Vector3> explodePoints = new List<Vector3>();
 
          foreach (var item in points.startOrEndPoint)
         {
@@ -381,14 +381,14 @@ public class PlayCore : CoreBase
             RectTransform image = lrIns.transform.GetComponent<RectTransform>();
             image.sizeDelta = new Vector2(dis / 145f * 146, image.sizeDelta.y);
 
-            if (!cube.Contains(item[0]))
-                cube.Add(item[0]);
-            if (!cube.Contains(item[1]))
-                cube.Add(item[1]);
+            if (!explodePoints.Contains(item[0]))
+                explodePoints.Add(item[0]);
+            if (!explodePoints.Contains(item[1]))
+                explodePoints.Add(item[1]);
             Destroy(lrIns, 0.2f);
         }
 
-        foreach (var item in cube)
+        foreach (var item in explodePoints)
         {
             GameObject lrIns = Instantiate(Resources.Load<GameObject>("爆炸"));
             lrIns.transform.SetParent(baozhaParent, false);
@@ -464,8 +464,7 @@ public class PlayCore : CoreBase
     /// <returns></returns>
     private Vector3 setpoint(Vector3 point)
     {
-        var a = "位置";
-        Debug.Log(a + point);
+        Debug.Log("位置" + point);
         point = this.transform.Find("itemsParent").TransformPoint(point);
         point = this.transform.GetChild(1).InverseTransformPoint(point);
 
@@ -669,10 +668,10 @@ public class PlayCore : CoreBase
         #region 构建关卡数据
         LevelModel LevelModel = new LevelModel();
 
-        ThisGameLevelConfigs You = new ThisGameLevelConfigs();
-        You.Level.Add(LevelModel);
+        ThisGameLevelConfigs levelConfigs = new ThisGameLevelConfigs();
+        levelConfigs.Level.Add(LevelModel);
 
-        Debug.Log("接送数据" + JsonMapper.ToJson(You));
+        Debug.Log("接送数据" + JsonMapper.ToJson(levelConfigs));
 
 
         #endregion
