@@ -106,11 +106,11 @@ public class TaskGo : MonoBehaviour
     /// 刷新UI
     /// </summary>
     /// <param name="task"></param>
-    public void Refresh(Task task,bool issnys =false)
+    public void Refresh(Task task,bool replaceTask =false)
     {
         if (task.id != mytask.id)
             return;
-        if(issnys)
+        if(replaceTask)
         {
             mytask = task;
         }

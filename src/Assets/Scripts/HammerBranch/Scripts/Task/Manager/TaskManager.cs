@@ -175,9 +175,9 @@ public class TaskManager : UnityDoDesSingle<TaskManager>
             }
             CheackFinishTask(item);
         }
-        if (!isss)
+        if (!tenTaskViewCreated)
         {
-            isss=true;
+            tenTaskViewCreated=true;
             TenTaskgo = AcceptTaskRefreshView?.Invoke(TaskModel.TenEveryTask,true);
             tenTask = TenTaskgo.GetComponent<TaskGo>();
             TenTaskgo.transform.SetAsFirstSibling();
@@ -189,7 +189,7 @@ public class TaskManager : UnityDoDesSingle<TaskManager>
             item.GetComponent<TaskGo>().InGet();
         }
     }
-    bool isss;
+    bool tenTaskViewCreated;
     /// <summary>
     /// 不重新创建直接刷新视图
     /// </summary>
@@ -250,9 +250,9 @@ public class TaskManager : UnityDoDesSingle<TaskManager>
         }
     }
 
-    private void CheackFinishTask(Task item, bool issnys = false)
+    private void CheackFinishTask(Task item, bool replaceTask = false)
     {
-        RefreshTaskView?.Invoke(item, issnys);
+        RefreshTaskView?.Invoke(item, replaceTask);
         foreach (var condit in item.condition)
         {
             if (condit.isFinish == false)
