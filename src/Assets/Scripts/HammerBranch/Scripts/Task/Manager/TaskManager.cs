@@ -71,7 +71,7 @@ public class TaskManager : UnityDoDesSingle<TaskManager>
         List<Task> tasks = everydaytasks;
         tasks.Sort((x, y) =>
         {
-            return -((float)x.condition[0].nowAmount / (float)x.condition[0].targetAmount).CompareTo((float)y.condition[0].nowAmount / (float)y.condition[0].targetAmount);
+            return -((float)x.condition[0].nowAmount / x.condition[0].targetAmount).CompareTo((float)y.condition[0].nowAmount / y.condition[0].targetAmount);
         });
         int index = 0;
         for (int i = 0; i < tasks.Count; i++)
@@ -100,15 +100,15 @@ public class TaskManager : UnityDoDesSingle<TaskManager>
     }
     public void RefreshTotip()
     {
-        int a = 0;
+        int tenTaskReadyCount = 0;
         if(tenTask!=null)
         {
             if(tenTask.isLook)
             {
-                a++;
+                tenTaskReadyCount++;
             }
         }
-        RefreshTotip(a);
+        RefreshTotip(tenTaskReadyCount);
     }
     public void RefreshTotip(int i=0)
     {
@@ -127,9 +127,7 @@ public class TaskManager : UnityDoDesSingle<TaskManager>
     }
     int FinishTaskNum()
     {
-        int num = 0;
-        num += FinshLineTaskNum(everydaytasks);
-        return num;
+        return FinshLineTaskNum(everydaytasks);
     }
     int FinshLineTaskNum(List<Task> tasks)
     {
