@@ -12,7 +12,7 @@ public class TaskGo : MonoBehaviour
     public Slider schedule;
     Task mytask;
     float countDown = 120;
-    public delegate TaskTest GetTaskdelegate(int a);
+    public delegate TaskTest GetTaskdelegate(int taskId);
     public GetTaskdelegate GetTaskData;
     public bool isLook;
     Coroutine coroutine, tenCore;
@@ -78,8 +78,8 @@ public class TaskGo : MonoBehaviour
                 award.text = GetTaskData(task.id).hbMoney.ToString();
             }
         }
-        schedule.maxValue = (float)task.condition[0].targetAmount;
-        schedule.value = (float)task.condition[0].nowAmount;
+        schedule.maxValue = task.condition[0].targetAmount;
+        schedule.value = task.condition[0].nowAmount;
         toState.text = string.Format("{0}/{1}", task.condition[0].nowAmount, task.condition[0].targetAmount);
     }
 
@@ -99,8 +99,7 @@ public class TaskGo : MonoBehaviour
     }
     string TimeConversion(float num)
     {
-        string t = string.Format("{0}:{1}", (int)(num / 60), ((int)(num % 60)).ToString("00"));
-        return t;
+        return string.Format("{0}:{1}", (int)(num / 60), ((int)(num % 60)).ToString("00"));
     }
     /// <summary>
     /// 刷新UI
@@ -114,7 +113,7 @@ public class TaskGo : MonoBehaviour
         {
             mytask = task;
         }
-        schedule.value = (float)task.condition[0].nowAmount;
+        schedule.value = task.condition[0].nowAmount;
         toState.text = string.Format("{0}/{1}", task.condition[0].nowAmount, task.condition[0].targetAmount);
     }
     /// <summary>
