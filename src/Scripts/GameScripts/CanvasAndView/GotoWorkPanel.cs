@@ -136,18 +136,18 @@ public class GoWorkPanle : BaseUI
                             Debug.Log("可以领取");
                             tootipImage.sprite = icon[1];
                             tootipImage.SetNativeSize();
-                            SetGoFalse(tootipImage.gameObject);
-                            SetGoFalse(DownTime_text.gameObject, false);
-                            SetGoFalse(HomeMainPlane.hongdian3);
+                            SetGoActive(tootipImage.gameObject);
+                            SetGoActive(DownTime_text.gameObject, false);
+                            SetGoActive(HomeMainPlane.hongdian3);
 
                         }
                         else
                         {
                             downtimestring = TimeConversion((float)subtime.TotalSeconds) + "后可领取";
                             DownTime_text.text = downtimestring;
-                            SetGoFalse(DownTime_text.gameObject);
-                            SetGoFalse(tootipImage.gameObject, false);
-                            SetGoFalse(HomeMainPlane.hongdian3, false);
+                            SetGoActive(DownTime_text.gameObject);
+                            SetGoActive(tootipImage.gameObject, false);
+                            SetGoActive(HomeMainPlane.hongdian3, false);
                         }
 
                     }
@@ -164,7 +164,7 @@ public class GoWorkPanle : BaseUI
                             tootipImage.SetNativeSize();
                             tootipImage.gameObject.SetActive(true);
                             DownTime_text.gameObject.SetActive(false);
-                            SetGoFalse(HomeMainPlane.hongdian3);
+                            SetGoActive(HomeMainPlane.hongdian3);
 
                         }
                         else
@@ -173,7 +173,7 @@ public class GoWorkPanle : BaseUI
                             DownTime_text.gameObject.SetActive(true);
                             DownTime_text.text = "今日打工次数以用完！";
                             tootipImage.gameObject.SetActive(false);
-                            SetGoFalse(HomeMainPlane.hongdian3, false);
+                            SetGoActive(HomeMainPlane.hongdian3, false);
                         }
                         isfresh = true;
 
@@ -205,7 +205,7 @@ public class GoWorkPanle : BaseUI
         }
     }
 
-    void SetGoFalse(GameObject go, bool iskai = true)
+    void SetGoActive(GameObject go, bool iskai = true)
     {
         if (go.activeSelf != iskai)
         {
@@ -221,7 +221,7 @@ public class GoWorkPanle : BaseUI
             tootipImage.SetNativeSize();
             tootipImage.gameObject.SetActive(true);
             DownTime_text.gameObject.SetActive(false);
-            SetGoFalse(HomeMainPlane.hongdian3);
+            SetGoActive(HomeMainPlane.hongdian3);
         }
         else
         {
@@ -229,7 +229,7 @@ public class GoWorkPanle : BaseUI
             DownTime_text.gameObject.SetActive(true);
             DownTime_text.text = "今日打工次数以用完！";
             tootipImage.gameObject.SetActive(false);
-            SetGoFalse(HomeMainPlane.hongdian3, false);
+            SetGoActive(HomeMainPlane.hongdian3, false);
         }
     }
     public void GoWork()
@@ -252,7 +252,7 @@ public class GoWorkPanle : BaseUI
                 DownTime_text.gameObject.SetActive(true);
                 DownTime_text.text = TimeConversion((float)subtime.TotalSeconds) + "后可领取";
                 tootipImage.gameObject.SetActive(false);
-                SetGoFalse(HomeMainPlane.hongdian3, false);
+                SetGoActive(HomeMainPlane.hongdian3, false);
                 GoWorkModel.goWorkNum--;
                 isfresh = false;
                 Save();
