@@ -71,7 +71,7 @@ public class TaskManager : UnityDoDesSingle<TaskManager>
         List<Task> tasks = everydaytasks;
         tasks.Sort((x, y) =>
         {
-            return -((float)x.condition[0].nowAmount / (float)x.condition[0].targetAmount).CompareTo((float)y.condition[0].nowAmount / (float)y.condition[0].targetAmount);
+            return -((float)x.condition[0].nowAmount / x.condition[0].targetAmount).CompareTo((float)y.condition[0].nowAmount / y.condition[0].targetAmount);
         });
         int index = 0;
         for (int i = 0; i < tasks.Count; i++)
@@ -100,15 +100,15 @@ public class TaskManager : UnityDoDesSingle<TaskManager>
     }
     public void RefreshTotip()
     {
-        int a = 0;
+        int tenTaskReadyCount = 0;
         if(tenTask!=null)
         {
             if(tenTask.isLook)
             {
-                a++;
+                tenTaskReadyCount++;
             }
         }
-        RefreshTotip(a);
+        RefreshTotip(tenTaskReadyCount);
     }
     public void RefreshTotip(int i=0)
     {
@@ -127,9 +127,7 @@ public class TaskManager : UnityDoDesSingle<TaskManager>
     }
     int FinishTaskNum()
     {
-        int num = 0;
-        num += FinshLineTaskNum(everydaytasks);
-        return num;
+        return FinshLineTaskNum(everydaytasks);
     }
     int FinshLineTaskNum(List<Task> tasks)
     {
@@ -175,9 +173,9 @@ public class TaskManager : UnityDoDesSingle<TaskManager>
             }
             CheackFinishTask(item);
         }
-        if (!isss)
+        if (!tenTaskViewCreated)
         {
-            isss=true;
+            tenTaskViewCreated=true;
             TenTaskgo = AcceptTaskRefreshView?.Invoke(TaskModel.TenEveryTask,true);
             tenTask = TenTaskgo.GetComponent<TaskGo>();
             TenTaskgo.transform.SetAsFirstSibling();
@@ -189,7 +187,7 @@ public class TaskManager : UnityDoDesSingle<TaskManager>
             item.GetComponent<TaskGo>().InGet();
         }
     }
-    bool isss;
+    bool tenTaskViewCreated;
     /// <summary>
     /// 不重新创建直接刷新视图
     /// </summary>
@@ -250,9 +248,9 @@ public class TaskManager : UnityDoDesSingle<TaskManager>
         }
     }
 
-    private void CheackFinishTask(Task item, bool issnys = false)
+    private void CheackFinishTask(Task item, bool replaceTask = false)
     {
-        RefreshTaskView?.Invoke(item, issnys);
+        RefreshTaskView?.Invoke(item, replaceTask);
         foreach (var condit in item.condition)
         {
             if (condit.isFinish == false)
