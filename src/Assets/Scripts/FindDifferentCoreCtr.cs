@@ -115,18 +115,18 @@ using UnityEngine.UI; public class FindDifferentCoreCtr : CoreBase
         winnum = levelObj.GetComponent<FindDifferentLevel>().WinNum;
         for (int i = 1; i <= winnum; i++)
         {
-            Transform iii;
+            Transform tick;
             try
             {
-                iii = winConditionTooltipParent.GetChild(i - 1);
+                tick = winConditionTooltipParent.GetChild(i - 1);
             }
             catch (Exception e)
             {
-                iii = Instantiate(winConditionTooltipGrid, winConditionTooltipParent).transform;
+                tick = Instantiate(winConditionTooltipGrid, winConditionTooltipParent).transform;
                 Console.WriteLine(e);
             }
-            iii.GetComponent<Toggle>().isOn = false;
-            iii.gameObject.SetActive(true);
+            tick.GetComponent<Toggle>().isOn = false;
+            tick.gameObject.SetActive(true);
         }
         for (int i = winnum; i < winConditionTooltipParent.childCount; i++)
         {
