@@ -108,8 +108,8 @@ public class AwardPanel : BaseUI
         {
             case GetEnmu.Direct:
             case GetEnmu.Confirm:
-                getAward.GetComponent<Image>().sprite = get_but_icon[(int)mydata.getEnmu == 0 ? 1 : 3];
-                if ((int)mydata.getEnmu == 0)
+                getAward.GetComponent<Image>().sprite = get_but_icon[mydata.getEnmu == GetEnmu.Direct ? 1 : 3];
+                if (mydata.getEnmu == GetEnmu.Direct)
                 {
                     UnityDoDesSingle<GameDataManager>.Get.AddGlod(mydata.Gold);
                     UnityDoDesSingle<GameDataManager>.Get.AddHb(mydata.hbMoney);
