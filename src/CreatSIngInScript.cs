@@ -37,16 +37,16 @@ public class CreatSingInScript : MonoBehaviour
             for (int i = 0; i < 3; i++)
             {
                 count++;
-                GameObject gameObject = Instantiate(SingIn,transform);
-                gameObject.transform.localPosition = new Vector3(76 + i * 300, -76-j*200,0);
-                gameObject.GetComponent<SIngIDSetScript>().ID = count;
-                singin_ListArr.Add(gameObject);
+                GameObject dayButton = Instantiate(SingIn,transform);
+                dayButton.transform.localPosition = new Vector3(76 + i * 300, -76-j*200,0);
+                dayButton.GetComponent<SIngIDSetScript>().ID = count;
+                singin_ListArr.Add(dayButton);
                 if (count >= 6)
                 {
-                    GameObject gameObjectso = Instantiate(SingInSeven, transform);
-                    gameObjectso.transform.localPosition = new Vector3(375, -480, 0);
-                    singin_ListArr.Add(gameObjectso);
-                    gameObjectso.transform.GetComponent<SIngIDSetScript>().ID = 7;
+                    GameObject sevenDayButton = Instantiate(SingInSeven, transform);
+                    sevenDayButton.transform.localPosition = new Vector3(375, -480, 0);
+                    singin_ListArr.Add(sevenDayButton);
+                    sevenDayButton.transform.GetComponent<SIngIDSetScript>().ID = 7;
                     count = 0;
                 }
             }
