@@ -37,7 +37,6 @@ public class DownLoadTaskPanel : BaseUI
     {
         base.Open(data);
         start.GetComponent<Image>().sprite = UnityDoDesSingle<DownLoadTaskTool>.Get.IsAccomplish ? get : s;
-        int temp = UnityDoDesSingle<GameDataManager>.Get.GameDataModel.AccomplishDownLoadTaskNum;
         refreshCiShuView();
         UnityDoDesSingle<AdManager>.Get.ShowInterstitialAd();
     }
