@@ -52,7 +52,7 @@ public class HbAwardPanel : BaseUI
         if (UnityDoDesSingle<AdManager>.Get.GetFeePlatform() == AdPlatform.KUAISHOU)
         {
             IsKUAISHOU = true;
-            UnityDoDesSingle<DelayedUtility>.Get.DelayedFunc(new System.Action(() => { IsKUAISHOU = false; }), ATSDKManager.KuaishouDel);
+            UnityDoDesSingle<DelayedUtility>.Get.DelayedFunc(() => { IsKUAISHOU = false; }, ATSDKManager.KuaishouDel);
         }
         switch (mydata.AwardEnum)
         {
