@@ -17,9 +17,9 @@ public class LevelConfigManager<T, C,M> : UnityDoDesSingle<C> where T : class, n
             if (gameLevelConfigs.Level.Count==0)
             {
                 Debug.Log(Application.streamingAssetsPath + "/LevelData/Data.json");
-                string spr = FileTool.ReadDatas(Application.streamingAssetsPath + "/LevelData/Data.json");
-                Debug.Log("读取到的JOSN" + spr);
-                gameLevelConfigs = Newtonsoft.Json.JsonConvert.DeserializeObject<M>(spr); 
+                string json = FileTool.ReadDatas(Application.streamingAssetsPath + "/LevelData/Data.json");
+                Debug.Log("读取到的JOSN" + json);
+                gameLevelConfigs = Newtonsoft.Json.JsonConvert.DeserializeObject<M>(json); 
             }
            
 
