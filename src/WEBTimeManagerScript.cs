@@ -258,12 +258,12 @@ public class WEBTimeManagerScript : MonoBehaviour
         //在线时长不超过1800时才累计
         if (CurrentOnLineTime<= 1800)
         {
-            int[] Value1Tmp = GetTimeSqite(CurrentTime);
-            int[] Value2Tmp = GetTimeSqite(startTimer_BeiJing);
-            int currCount = CountSec(Value1Tmp[3], Value1Tmp[4], Value1Tmp[5]);
-            int countValue = CountSec(Value2Tmp[3], Value2Tmp[4], Value2Tmp[5]);
+            int[] currParts = GetTimeSqite(CurrentTime);
+            int[] startParts = GetTimeSqite(startTimer_BeiJing);
+            int currCount = CountSec(currParts[3], currParts[4], currParts[5]);
+            int startCount = CountSec(startParts[3], startParts[4], startParts[5]);
             
-            CurrentOnLineTime = currCount - countValue + LastUpLineTimerOnLine;
+            CurrentOnLineTime = currCount - startCount + LastUpLineTimerOnLine;
         }
     }
 
