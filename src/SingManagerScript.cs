@@ -46,9 +46,9 @@ public class SingManagerScript : WEBTimeManagerScript
     public static bool WeatherSinginDay()
     {
         string timestr= CurrentTime;
-        string timecurr = LastSingInTime;
+        string lastTime = LastSingInTime;
         int[] timesqiteTmp=GetTimeSqite(timestr);
-        int[] timesqite = GetTimeSqite(timecurr);
+        int[] timesqite = GetTimeSqite(lastTime);
         for (int i = 0; i < timesqiteTmp.Length - 3; i++)
         {
             if (timesqiteTmp[i] > timesqite[i])

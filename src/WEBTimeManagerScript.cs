@@ -226,9 +226,9 @@ public class WEBTimeManagerScript : MonoBehaviour
     public bool WeatherSetSinginDay()
     {
         string timestr = CurrentTime;
-        string timecurr = LastOnLineTime;
+        string lastTime = LastOnLineTime;
         int[] timesqiteTmp = GetTimeSqite(timestr);
-        int[] timesqite = GetTimeSqite(timecurr);
+        int[] timesqite = GetTimeSqite(lastTime);
         for (int i = 0; i < timesqiteTmp.Length-3; i++)
         {
             if (timesqiteTmp[i] > timesqite[i])
