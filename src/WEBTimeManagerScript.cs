@@ -11,7 +11,7 @@ using UnityEngine.UI;
 public class WEBTimeManagerScript : MonoBehaviour
 {
     //获得服务器时间地址。从搜索引擎返回头文件中获得
-    private string url1 = HttpPostListConfig.SysTime;
+    private string sysTimeUrl = HttpPostListConfig.SysTime;
     private float timerCD = 1;
     private float time;
     private int tempCount;
@@ -101,7 +101,7 @@ public class WEBTimeManagerScript : MonoBehaviour
     {
         if (Application.internetReachability != NetworkReachability.NotReachable)
         {
-            StartCoroutine(IServerTime(url1));
+            StartCoroutine(IServerTime(sysTimeUrl));
         }
     }
 
