@@ -11,7 +11,7 @@ using UnityEngine.UI;
 public class WEBTimeManagerScript : MonoBehaviour
 {
     //获得服务器时间地址。从搜索引擎返回头文件中获得
-    private string url1 = HttpPostListConfig.SysTime;
+    private string sysTimeUrl = HttpPostListConfig.SysTime;
     private float timerCD = 1;
     private float time;
     private int tempCount;
@@ -101,7 +101,7 @@ public class WEBTimeManagerScript : MonoBehaviour
     {
         if (Application.internetReachability != NetworkReachability.NotReachable)
         {
-            StartCoroutine(IServerTime(url1));
+            StartCoroutine(IServerTime(sysTimeUrl));
         }
     }
 
@@ -226,9 +226,9 @@ public class WEBTimeManagerScript : MonoBehaviour
     public bool WeatherSetSinginDay()
     {
         string timestr = CurrentTime;
-        string timecurr = LastOnLineTime;
+        string lastTime = LastOnLineTime;
         int[] timesqiteTmp = GetTimeSqite(timestr);
-        int[] timesqite = GetTimeSqite(timecurr);
+        int[] timesqite = GetTimeSqite(lastTime);
         for (int i = 0; i < timesqiteTmp.Length-3; i++)
         {
             if (timesqiteTmp[i] > timesqite[i])
@@ -258,12 +258,12 @@ public class WEBTimeManagerScript : MonoBehaviour
         //在线时长不超过1800时才累计
         if (CurrentOnLineTime<= 1800)
         {
-            int[] Value1Tmp = GetTimeSqite(CurrentTime);
-            int[] Value2Tmp = GetTimeSqite(startTimer_BeiJing);
-            int currCount = CountSec(Value1Tmp[3], Value1Tmp[4], Value1Tmp[5]);
-            int countValue = CountSec(Value2Tmp[3], Value2Tmp[4], Value2Tmp[5]);
+            int[] currParts = GetTimeSqite(CurrentTime);
+            int[] startParts = GetTimeSqite(startTimer_BeiJing);
+            int currCount = CountSec(currParts[3], currParts[4], currParts[5]);
+            int startCount = CountSec(startParts[3], startParts[4], startParts[5]);
             
-            CurrentOnLineTime = currCount - countValue + LastUpLineTimerOnLine;
+            CurrentOnLineTime = currCount - startCount + LastUpLineTimerOnLine;
         }
     }
 
