@@ -354,14 +354,14 @@ public class GameDataManager : UnityDoDesSingle<GameDataManager>
     {
         int used = GameDataModel.DayLookMultiplicityAdSumNum;
         int sum = 0;
-        int index = 2;
+        int multiple = 2;
         num = -1;
         foreach (KeyValuePair<int, int> item in AwardMultiplicityConfig.OrderByDescending(x => x.Key))
         {
             sum += item.Value;
             if (used < sum)
             {
-                index = item.Key;
+                multiple = item.Key;
                 num = sum - used;
                 break;
             }
@@ -371,7 +371,7 @@ public class GameDataManager : UnityDoDesSingle<GameDataManager>
             GameDataModel.DayLookMultiplicityAdSumNum++;
             JsonTool.Save(GameDataModel);
         }
-        return index;
+        return multiple;
     }
 
     /// <summary>
