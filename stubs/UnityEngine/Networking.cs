@@ -94,8 +94,7 @@ namespace UnityEngine
             get
             {
                 if (reply == null || reply.failure != null) return new Dictionary<string, string>();
-                var h = new Dictionary<string, string>(reply.headers) { ["STATUS"] = "HTTP/1.1 " + reply.code + " " + reply.reason };
-                return h;
+                return new Dictionary<string, string>(reply.headers) { ["STATUS"] = "HTTP/1.1 " + reply.code + " " + reply.reason };
             }
         }
     }
