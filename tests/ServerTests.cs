@@ -110,7 +110,7 @@ public class ServerTests : GameTest
     public void ServerDownLeavesTheGameAsItWas()
     {
         StartGame();
-        int num = AdManager.Get.KsNumber.targetNum;
+        int ksTarget = AdManager.Get.KsNumber.targetNum;
         Server.Stop();
         Player.Logs.Clear();
 
@@ -121,7 +121,7 @@ public class ServerTests : GameTest
 
         Assert.Equal("", Data.GameDataModel.Token);
         Assert.True(Panel<WXLoginPlane>().gameObject.activeSelf);
-        Assert.Equal(num, AdManager.Get.KsNumber.targetNum);
+        Assert.Equal(ksTarget, AdManager.Get.KsNumber.targetNum);
         Assert.Equal("0", Panel<HomeMainPlane>().hbMoney_text.text);
         Assert.Empty(Player.Exceptions);
     }
