@@ -117,14 +117,14 @@ public class PlayTests : GameTest
     {
         var area = Level(3);
         Login();
-        var s = GameObject.Find("Guide").transform;
+        var guide = GameObject.Find("Guide").transform;
         for (int i = 0; i < 3; i++)
         {
-            Assert.True(s.GetChild(i).gameObject.activeSelf);
-            Assert.Equal(1, s.Cast<Transform>().Count(t => t.gameObject.activeSelf));
+            Assert.True(guide.GetChild(i).gameObject.activeSelf);
+            Assert.Equal(1, guide.Cast<Transform>().Count(t => t.gameObject.activeSelf));
             Player.Click(area.GetChild(i).gameObject);
         }
-        Assert.False(s.GetChild(2).gameObject.activeSelf);
+        Assert.False(guide.GetChild(2).gameObject.activeSelf);
         Assert.True(Player.RunUntil(() => Player.PendingRequests == 0, 10));
         Assert.True(Data.GameDataModel.IsFinishGuide);
         Assert.Equal(1, (int)Server.Users[0].GameData["GuideIndex"]);
