@@ -140,7 +140,7 @@ public class PlayCore : CoreBase
 
             if (item.fruits == selectedItem.fruits)
             {
-                GUID(2);
+                ShowGuide(2);
                 LineModel linePoints = new LineModel();
 
                 if (ClickPitch(selectedItem.fruitsItem, item.fruitsItem, out linePoints))
@@ -169,7 +169,7 @@ public class PlayCore : CoreBase
         }
         else
         {
-            GUID(1);
+            ShowGuide(1);
             selectedItem = item;
             selectedItem.Selected(); // 动画
         }
@@ -353,7 +353,7 @@ public class PlayCore : CoreBase
             lIndex = l; rIndex = r;
         }
 
-        public int Sub()
+        public int Sum()
         {
             return lIndex + rIndex;
         }
@@ -563,9 +563,9 @@ public class PlayCore : CoreBase
                     continue;
                 }
 
-                Vector3 points = this.transform.Find("itemsParent").GetChild((i - 1) * rawNum + j - 1).localPosition;
-                Debug.Log(i.ToString() + j.ToString() + points.ToString() + "--" + ((i - 1) * rawNum + j - 1).ToString());
-                Vector3 point1 = setpoint(points);
+                Vector3 localPoint = this.transform.Find("itemsParent").GetChild((i - 1) * rawNum + j - 1).localPosition;
+                Debug.Log(i.ToString() + j.ToString() + localPoint.ToString() + "--" + ((i - 1) * rawNum + j - 1).ToString());
+                Vector3 point1 = setpoint(localPoint);
 
 
                 Item item1 = new Item() { enumId = this.transform.Find("itemsParent").GetChild((i - 1) * rawNum + j - 1).GetComponent<EntityItem>().fruits, point = point1, entity = this.transform.Find("itemsParent").GetChild((i - 1) * rawNum + j - 1).GetComponent<EntityItem>() };
@@ -628,7 +628,7 @@ public class PlayCore : CoreBase
         base.Awake();
         Get = this;
     }
-    void GUID(int index)
+    void ShowGuide(int index)
     {
         if (UnityDoDesSingle<GameDataManager>.Get.GameDataModel.LevelGrade == 1)
         {
@@ -733,7 +733,7 @@ public class PlayCore : CoreBase
     public override void StartPlay()
     {
         CreateLevel(UnityDoDesSingle<LevelConfigs>.Get.GetLevel((UnityDoDesSingle < GameDataManager >.Get.GameDataModel.LevelGrade)));
-        GUID(0);
+        ShowGuide(0);
     }
 
     public override void NextLevel()

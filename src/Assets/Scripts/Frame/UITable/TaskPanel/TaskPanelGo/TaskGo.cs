@@ -219,7 +219,7 @@ public class TaskGo : MonoBehaviour
     /// </summary>
     void GetAward()
     {
-        UnityDoDesSingle<UIManager>.Get.OpenUI<AwardPanel>(new AwardPanelData() { hbMoney= mytask.awardGold, getEnmu =(GetEnmu) (GetTaskData(mytask.id).isMustLookAds? 1:2),
+        UnityDoDesSingle<UIManager>.Get.OpenUI<AwardPanel>(new AwardPanelData() { hbMoney= mytask.awardGold, getEnmu = GetTaskData(mytask.id).isMustLookAds ? GetEnmu.Ads : GetEnmu.Common,
             AdCommonFront =()=> {
                 UnityDoDesSingle<StatisticsManager>.Get.SetEventId(StatisticsConfig.EventId.TaskMultiFoldVideo);
             },

@@ -110,11 +110,11 @@ public class TaskManager : UnityDoDesSingle<TaskManager>
         }
         RefreshTotip(tenTaskReadyCount);
     }
-    public void RefreshTotip(int i=0)
+    public void RefreshTotip(int tenTaskReadyCount=0)
     {
   
-        RefreshTaskTotip?.Invoke(FinishTaskNum()+i);
-        LineOrEvertRefreshTaskTotip?.Invoke(FinshLineTaskNum(principaltasks), FinshLineTaskNum(everydaytasks)+i);
+        RefreshTaskTotip?.Invoke(FinishTaskNum()+tenTaskReadyCount);
+        LineOrEvertRefreshTaskTotip?.Invoke(FinshLineTaskNum(principaltasks), FinshLineTaskNum(everydaytasks)+tenTaskReadyCount);
     }
     public void AcceptTenEveryTask()
     {
